@@ -186,6 +186,7 @@ namespace Stroke
     }
 
     //Возвращаемое значение при создании процесса
+    [StructLayout(LayoutKind.Sequential)]
     public class ProcessInfo
     {
         public int Process;
