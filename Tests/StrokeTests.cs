@@ -37,7 +37,7 @@ namespace Tests
         /// <summary>
         /// Adds a command as Stroke options does: CreateStroke, then its name and number or path
         /// </summary>
-        static StrokeStructure Add(StrokeManager manager, StrokeStructure kind, Point[] points, StrokeStructure parent, string description, string parameter)
+        internal static StrokeStructure Add(StrokeManager manager, StrokeStructure kind, Point[] points, StrokeStructure parent, string description, string parameter)
         {
             Assert.IsTrue(manager.CreateStroke(ref kind, points, parent));
             kind.description = description;
@@ -62,7 +62,7 @@ namespace Tests
             return new StrokeManager(Path.Combine(dir, "StrokesList.dat"));
         }
 
-        static void Raise(Form form, string method, EventArgs e)
+        internal static void Raise(Form form, string method, EventArgs e)
         {
             form.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(form, new object[] { e });
         }
@@ -70,7 +70,7 @@ namespace Tests
         /// <summary>
         /// Draws a stroke on the window as the stylus does: down, moves, up
         /// </summary>
-        static void Draw(Form form, Point[] points)
+        internal static void Draw(Form form, Point[] points)
         {
             Raise(form, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, points[0].X, points[0].Y, 0));
             for (int i = 1; i < points.Length; i++)

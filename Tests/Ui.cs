@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>
+    /// Answers the windows that a user's action opens one after another (message boxes, dialogs):
+    /// each new top window gets the next step; a step that returns false is tried again.
+    /// </summary>
+    static class Ui
+    {
+        static List<string> messages = new List<string>();
+
+        /// <summary>
+        /// Runs the action, answering its windows; returns the texts of the message boxes
+        /// </summary>
+        public static List<string> Answer(Action action, params Func<Form, bool>[] steps)
+        {
+            int next = 0;
+            Form done = null;
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                Form top = null;
+                foreach (Form form in Application.OpenForms)
+                    if (form.Visible && form.Modal)
+                        top = form;
+                if (top == null || top == done || next >= steps.Length)
+                    return;
+                if (steps[next](top))
+                {
+                    done = top;
+                    next++;
+                }
+            };
+            messages = new List<string>();
+            timer.Start();
+            try { action(); }
+            finally { timer.Dispose(); }
+            if (next < steps.Length)
+                throw new InvalidOperationException("step " + next + " was not reached");
+            return messages;
+        }
+
+        /// <summary>
+        /// Answers a message box, noting its text
+        /// </summary>
+        public static Func<Form, bool> Reply(DialogResult result)
+        {
+            return form =>
+            {
+                messages.Add((string)Field(form, "msgbox_text"));
+                form.DialogResult = result;
+                return true;
+            };
+        }
+
+        /// <summary>
+        /// Picks a file in the file dialog
+        /// </summary>
+        public static Func<Form, bool> Pick(string file)
+        {
+            return form =>
+            {
+                foreach (Control control in form.Controls)
+                    if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+                        control.Text = file;
+                foreach (Control control in form.Controls)
+                    if (control is Button && control.Text == "Open")
+                        ((Button)control).PerformClick();
+                return true;
+            };
+        }
+
+        /// <summary>
+        /// Closes the window after the step, so that a message it shows while closing is answered too
+        /// </summary>
+        public static void Close(Form form)
+        {
+            form.BeginInvoke(new MethodInvoker(form.Close));
+        }
+
+        public static object Field(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return field.GetValue(owner);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)Field(owner, name);
+        }
+    }
+}
