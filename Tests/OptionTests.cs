@@ -102,6 +102,8 @@ namespace Tests
         {
             return form =>
             {
+                if (!(form is Stroke_input))
+                    return false;
                 StrokeTests.Draw(form, points);
                 Ui.Close(form);
                 return true;
@@ -115,9 +117,9 @@ namespace Tests
         {
             return form =>
             {
-                ComboBox combo = Ui.Field<ComboBox>(form, "comboBox1");
-                if (combo.Items.Count == 0)
+                if (!(form is CommandSetting) || Ui.Field<ComboBox>(form, "comboBox1").Items.Count == 0)
                     return false; // the list is filled on Activated
+                ComboBox combo = Ui.Field<ComboBox>(form, "comboBox1");
                 combo.SelectedIndex = index;
                 Ui.Field<TextBox>(form, "NameBox").Text = name;
                 Ui.Field<TextBox>(form, "XBox").Text = numberOrPath;
@@ -195,12 +197,19 @@ namespace Tests
             Point[] shown = null;
             string[] fields = null;
             Ui.Answer(() => Click(option, "ViewBtn"),
-                form => { shown = ((Stroke_input)form).arrayPoint; Ui.Close(form); return true; },
                 form =>
                 {
-                    ComboBox combo = Ui.Field<ComboBox>(form, "comboBox1");
-                    if (combo.Items.Count == 0)
+                    if (!(form is Stroke_input))
                         return false;
+                    shown = ((Stroke_input)form).arrayPoint;
+                    Ui.Close(form);
+                    return true;
+                },
+                form =>
+                {
+                    if (!(form is CommandSetting) || Ui.Field<ComboBox>(form, "comboBox1").Items.Count == 0)
+                        return false;
+                    ComboBox combo = Ui.Field<ComboBox>(form, "comboBox1");
                     fields = new[] { Ui.Field<TextBox>(form, "NameBox").Text, combo.Text, Ui.Field<TextBox>(form, "XBox").Text };
                     Ui.Close(form);
                     return true;

@@ -7,7 +7,8 @@ namespace Tests
 {
     /// <summary>
     /// Answers the windows that a user's action opens one after another (message boxes, dialogs):
-    /// each new top window gets the next step; a step that returns false is tried again.
+    /// each new top window gets the next step; a step returns false while the window is not yet
+    /// the one it is for, and is tried again.
     /// </summary>
     static class Ui
     {
@@ -26,7 +27,7 @@ namespace Tests
             {
                 Form top = null;
                 foreach (Form form in Application.OpenForms)
-                    if (form.Visible && form.Modal)
+                    if (form.Visible)
                         top = form;
                 if (top == null || top == done || next >= steps.Length)
                     return;
@@ -52,6 +53,8 @@ namespace Tests
         {
             return form =>
             {
+                if (form.GetType().Name != "MessageBoxForm")
+                    return false;
                 messages.Add((string)Field(form, "msgbox_text"));
                 form.DialogResult = result;
                 return true;
@@ -65,12 +68,28 @@ namespace Tests
         {
             return form =>
             {
+                if (form.Text != "Open")
+                    return false;
                 foreach (Control control in form.Controls)
                     if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
                         control.Text = file;
                 foreach (Control control in form.Controls)
                     if (control is Button && control.Text == "Open")
                         ((Button)control).PerformClick();
+                return true;
+            };
+        }
+
+        /// <summary>
+        /// Chooses a menu item of a window of the given type
+        /// </summary>
+        public static Func<Form, bool> Menu(Type window, string item)
+        {
+            return form =>
+            {
+                if (form.GetType() != window)
+                    return false;
+                form.BeginInvoke(new MethodInvoker(Field<MenuItem>(form, item).PerformClick));
                 return true;
             };
         }

@@ -9,10 +9,13 @@
  *   fopen          when stubs/device preloads this library: a phone path with backslashes
  *                  opened by native code (libgdiplus loading or saving a picture) is taken
  *                  as a path of this machine, as MONO_IOMAP does for managed code.
+ *   unlink         when preloaded: deleting a file in a folder that is not there is an error,
+ *                  as on the phone (File.Delete throws there), not "no such file" (a no-op here).
  */
 #define _GNU_SOURCE
 #include <dirent.h>
 #include <dlfcn.h>
+#include <errno.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -79,6 +82,7 @@ int CreateProcess(const char *image, const char *cmdLine, void *processAttribute
     if (child == 0) {
         /* a second fork, so that the started program is nobody's child to wait for */
         if (fork() == 0) {
+            closefrom(3); /* the caller's X connection and pipes stay the caller's */
             if (len > 4 && strcasecmp(path + len - 4, ".exe") == 0)
                 execlp("mono", "mono", path, (char *)NULL);
             else
@@ -121,4 +125,29 @@ FILE *fopen(const char *name, const char *mode)
         return real_fopen(path, mode);
     }
     return real_fopen(name, mode);
+}
+
+int unlink(const char *name)
+{
+    static int (*real_unlink)(const char *);
+    char folder[4096], *slash;
+    struct stat st;
+    int result;
+
+    if (!real_unlink)
+        real_unlink = (int (*)(const char *))dlsym(RTLD_NEXT, "unlink");
+    result = real_unlink(name);
+    if (result != 0 && errno == ENOENT && strlen(name) < sizeof folder) {
+        strcpy(folder, name);
+        for (char *c = folder; *c; c++)
+            if (*c == '\\')
+                *c = '/';
+        slash = strrchr(folder, '/');
+        if (slash && slash != folder) {
+            *slash = 0;
+            if (stat(folder, &st) != 0)
+                errno = ENOTDIR;
+        }
+    }
+    return result;
 }
