@@ -28,6 +28,7 @@ namespace Tests
                 File.Delete(file);
             StrokeManager.MakeEmpryStrokeListFile(Path.Combine(Strokes, "StrokesList.dat"));
             File.WriteAllBytes(Path.Combine(appPath, "config.dat"), new byte[] { 1, 0, 0, 0, 0, 0 });
+            File.Delete(Path.Combine(appPath, "paramFile.dat")); // left by a VELTADEX Stroke test that failed
             File.Copy(Path.Combine(appPath, "../../002_Stroke/data/background.bmp"), Path.Combine(appPath, "background.bmp"), true);
             dir = Path.Combine(Path.GetTempPath(), "options-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);

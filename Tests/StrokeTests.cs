@@ -101,6 +101,25 @@ namespace Tests
         }
 
         [Test]
+        public void Job2_ConfirmationAsksFirstAndNoSkipsAndNoGesturesIsSaid()
+        {
+            File.WriteAllBytes(Path.Combine(dir, "config.dat"), new byte[] { 1, 0, 0, 0, 0, 0 });
+            ConfigFile cnfFile = new ConfigFile(Path.Combine(dir, "config.dat"));
+            StrokeManager manager = Tree("");
+            RootStroke root = null;
+            Point[] call = Device.Line(30, 120, 180, 110, 4);
+            string said = Device.Output(() => CollectionAssert.AreEqual(new[] { "Набрать абоненту Иванов Иван (Мобильный)?" },
+                Ui.Answer(() => StrokeLogic.AnalysisCommand(IntPtr.Zero, call, cnfFile, manager, ref root), Ui.Reply(DialogResult.No))));
+            StringAssert.DoesNotContain("Phone.Talk", said);
+            said = Device.Output(() => Ui.Answer(() => StrokeLogic.AnalysisCommand(IntPtr.Zero, call, cnfFile, manager, ref root), Ui.Reply(DialogResult.Yes)));
+            StringAssert.Contains("Phone.Talk: 89001234567", said);
+
+            StrokeManager.MakeEmpryStrokeListFile(Path.Combine(dir, "StrokesList.dat"));
+            CollectionAssert.AreEqual(new[] { "Вы не задали еще ни одного росчерка!" },
+                Ui.Answer(() => StrokeLogic.AnalysisCommand(IntPtr.Zero, call, cnfFile, new StrokeManager(Path.Combine(dir, "StrokesList.dat")), ref root), Ui.Reply(DialogResult.OK)));
+        }
+
+        [Test]
         public void Job2_ProgramGestureStartsProgram()
         {
             string started = Path.Combine(dir, "started");
