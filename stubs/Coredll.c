@@ -24,10 +24,11 @@
 #include <sys/wait.h>
 #include <unistd.h>
 
-/* The phone's "\A\b" as this machine's "/A/b", each part matched in any letter case. */
+/* The phone's "\A\b" as this machine's "/A/b", each part matched in any letter case; a last
+   part with no match keeps its name (a file about to be made). 0 when a folder is missing. */
 static int phone_path(const char *phone, char *out, size_t size)
 {
-    char copy[4096], *part, *save;
+    char copy[4096], *part, *next, *save;
     size_t len;
     struct stat st;
 
@@ -38,7 +39,8 @@ static int phone_path(const char *phone, char *out, size_t size)
         if (*c == '\\')
             *c = '/';
     strcpy(out, copy[0] == '/' ? "" : ".");
-    for (part = strtok_r(copy, "/", &save); part; part = strtok_r(NULL, "/", &save)) {
+    for (part = strtok_r(copy, "/", &save); part; part = next) {
+        next = strtok_r(NULL, "/", &save);
         len = strlen(out);
         if (len + strlen(part) + 2 > size)
             return 0;
@@ -57,8 +59,11 @@ static int phone_path(const char *phone, char *out, size_t size)
             }
         if (dir)
             closedir(dir);
-        if (!found)
-            return 0;
+        if (!found) {
+            if (next)
+                return 0;
+            snprintf(out + len, size - len, "/%s", part);
+        }
     }
     return 1;
 }
@@ -109,45 +114,21 @@ FILE *fopen(const char *name, const char *mode)
 
     if (!real_fopen)
         real_fopen = (FILE *(*)(const char *, const char *))dlsym(RTLD_NEXT, "fopen");
-    if (name && strchr(name, '\\')) {
-        /* a file about to be made has no match yet: map its folder, keep its name */
-        if (!phone_path(name, path, sizeof path)) {
-            const char *slash = strrchr(name, '\\');
-            char folder[4096];
-            snprintf(folder, sizeof folder, "%.*s", (int)(slash - name), name);
-            if (slash == name)
-                strcpy(path, "");
-            else if (!phone_path(folder, path, sizeof path))
-                return real_fopen(name, mode);
-            strncat(path, "/", sizeof path - strlen(path) - 1);
-            strncat(path, slash + 1, sizeof path - strlen(path) - 1);
-        }
+    if (name && strchr(name, '\\') && phone_path(name, path, sizeof path))
         return real_fopen(path, mode);
-    }
     return real_fopen(name, mode);
 }
 
 int unlink(const char *name)
 {
     static int (*real_unlink)(const char *);
-    char folder[4096], *slash;
-    struct stat st;
+    char path[4096];
     int result;
 
     if (!real_unlink)
         real_unlink = (int (*)(const char *))dlsym(RTLD_NEXT, "unlink");
     result = real_unlink(name);
-    if (result != 0 && errno == ENOENT && strlen(name) < sizeof folder) {
-        strcpy(folder, name);
-        for (char *c = folder; *c; c++)
-            if (*c == '\\')
-                *c = '/';
-        slash = strrchr(folder, '/');
-        if (slash && slash != folder) {
-            *slash = 0;
-            if (stat(folder, &st) != 0)
-                errno = ENOTDIR;
-        }
-    }
+    if (result != 0 && errno == ENOENT)
+        errno = phone_path(name, path, sizeof path) ? ENOENT : ENOTDIR;
     return result;
 }
