@@ -103,6 +103,10 @@ namespace Dragon_engine
         /// </summary>
         static PointF[] Normalize(Point[] points)
         {
+            //Касание (одна точка): все точки совпадают с начальной
+            if (points.Length == 1)
+                return new PointF[resamplePoints];
+
             double length = 0;
             for (int i = 1; i < points.Length; i++)
                 length += Distance(points[i - 1], points[i]);
@@ -117,11 +121,6 @@ namespace Dragon_engine
                 {
                     walked += Distance(points[segment - 1], points[segment]);
                     segment++;
-                }
-                if (points.Length == 1)
-                {
-                    result[k] = points[0];
-                    continue;
                 }
                 double segmentLength = Distance(points[segment - 1], points[segment]);
                 double t = segmentLength > 0 ? Math.Min(1, Math.Max(0, (target - walked) / segmentLength)) : 0;
