@@ -62,14 +62,21 @@ namespace Tests
         }
 
         /// <summary>
-        /// Picks a file in the file dialog
+        /// Picks a file in the file dialog, once it has listed its folder. Mono's dialog makes
+        /// thumbnails of the pictures it lists on a thread that waits for the window, and Open
+        /// waits for that thread: so the dialog opens in "My Computer", which lists no pictures.
         /// </summary>
         public static Func<Form, bool> Pick(string file)
         {
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
+                .Invoke(null, new object[] { "FileDialog", "LastFolder", "MyComputer://" });
             return form =>
             {
                 if (form.Text != "Open")
                     return false;
+                foreach (Control control in form.Controls)
+                    if (control.GetType().Name == "MWFFileView" && Field(control, "thumbCreator") == null)
+                        return false;
                 foreach (Control control in form.Controls)
                     if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
                         control.Text = file;
