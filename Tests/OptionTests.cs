@@ -112,14 +112,22 @@ namespace Tests
         }
 
         /// <summary>
+        /// CommandSetting fills its list on Activated; the designer's list, there before, has no SMS
+        /// </summary>
+        static bool Activated(Form form)
+        {
+            return form is CommandSetting && Ui.Field<ComboBox>(form, "comboBox1").Items.Contains("Новое SMS");
+        }
+
+        /// <summary>
         /// Chooses the type in CommandSetting's list, types the name and number or path, and closes it
         /// </summary>
         static Func<Form, bool> Fill(int index, string name, string numberOrPath)
         {
             return form =>
             {
-                if (!(form is CommandSetting) || Ui.Field<ComboBox>(form, "comboBox1").Items.Count == 0)
-                    return false; // the list is filled on Activated
+                if (!Activated(form))
+                    return false;
                 ComboBox combo = Ui.Field<ComboBox>(form, "comboBox1");
                 combo.SelectedIndex = index;
                 Ui.Field<TextBox>(form, "NameBox").Text = name;
@@ -208,7 +216,7 @@ namespace Tests
                 },
                 form =>
                 {
-                    if (!(form is CommandSetting) || Ui.Field<ComboBox>(form, "comboBox1").Items.Count == 0)
+                    if (!Activated(form))
                         return false;
                     ComboBox combo = Ui.Field<ComboBox>(form, "comboBox1");
                     fields = new[] { Ui.Field<TextBox>(form, "NameBox").Text, combo.Text, Ui.Field<TextBox>(form, "XBox").Text };
