@@ -5,6 +5,8 @@
  *   CreateProcess  starts the named program (phone path: backslashes, any letter case;
  *                  a .exe runs under mono) and does not wait; nonzero when started,
  *                  0 when there is no such file.
+ *   CloseHandle    closes nothing: CreateProcess here hands out no handles (it leaves the
+ *                  caller's process information as it was); nonzero for a handle, 0 for none.
  *   ShowWindow     says on standard error which window and command it was given.
  *   fopen          when stubs/device preloads this library: a phone path with backslashes
  *                  opened by native code (libgdiplus loading or saving a picture) is taken
@@ -98,6 +100,11 @@ int CreateProcess(const char *image, const char *cmdLine, void *processAttribute
     }
     waitpid(child, NULL, 0);
     return 1;
+}
+
+int CloseHandle(void *handle)
+{
+    return handle != NULL;
 }
 
 int ShowWindow(void *window, int command)

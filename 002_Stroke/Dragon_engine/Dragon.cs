@@ -53,18 +53,18 @@ namespace Dragon_engine
         static string Load(StrokeStructure stroke, string fileName)
         {
             FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-            BinaryReader reader = new BinaryReader(fileStream);
-            stroke.description = reader.ReadString();
-            string parameter = reader.ReadString();
-            stroke.strokeLength = reader.ReadInt32();
-            stroke.coordBeginStrokeX = reader.ReadInt32();
-            stroke.coordBeginStrokeY = reader.ReadInt32();
-            stroke.arrayPoint = new Point[stroke.strokeLength];
-            for (int i = 0; i < stroke.strokeLength; i++)
-                stroke.arrayPoint[i] = new Point(reader.ReadInt32(), reader.ReadInt32());
-            reader.Close();
-            fileStream.Close();
-            return parameter;
+            using (BinaryReader reader = new BinaryReader(fileStream))
+            {
+                stroke.description = reader.ReadString();
+                string parameter = reader.ReadString();
+                stroke.strokeLength = reader.ReadInt32();
+                stroke.coordBeginStrokeX = reader.ReadInt32();
+                stroke.coordBeginStrokeY = reader.ReadInt32();
+                stroke.arrayPoint = new Point[stroke.strokeLength];
+                for (int i = 0; i < stroke.strokeLength; i++)
+                    stroke.arrayPoint[i] = new Point(reader.ReadInt32(), reader.ReadInt32());
+                return parameter;
+            }
         }
 
         /// <summary>

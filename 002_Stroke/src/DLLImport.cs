@@ -13,10 +13,10 @@ namespace Stroke
         public const uint WM_CLOSE = 0x0010;
         public const int WAIT_OBJECT_0 = 0;
         /// <summary>
-        /// Passed as a long although the native timeout is a 32-bit DWORD; keep the managed
-        /// declarations and this value in agreement.
+        /// The native timeout is a 32-bit DWORD; keep the managed declarations and this value in
+        /// agreement.
         /// </summary>
-        public const long INFINITE = 0xFFFFFFFF;
+        public const uint INFINITE = 0xFFFFFFFF;
         public const int SW_HIDE = 0;
         public const int SW_SHOWNORMAL = 1;
         public const int SW_SHOW = 5;
@@ -67,9 +67,9 @@ namespace Stroke
         /// array unless nCount is 1.
         /// </summary>
         [DllImport("Coredll.dll")]
-        public static extern int WaitForMultipleObjects(int nCount, ref IntPtr lpHandles, bool fWaitAll, long dwMilliseconds);
+        public static extern int WaitForMultipleObjects(int nCount, ref IntPtr lpHandles, bool fWaitAll, uint dwMilliseconds);
         [DllImport("Coredll.dll")]
-        public static extern int WaitForSingleObject(IntPtr hHandle, long dwMilliseconds);
+        public static extern int WaitForSingleObject(IntPtr hHandle, uint dwMilliseconds);
 
         [DllImport("Coredll.dll")]
         public static extern IntPtr SetFocus(IntPtr hWnd);
@@ -103,7 +103,7 @@ namespace Stroke
         public static extern bool ReleaseMutex(IntPtr hMutex);
 
         [DllImport("Coredll.dll")]
-        public static extern long SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        public static extern int SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
         /// bArray is the native STARTUPINFO slot; the callers pass a zeroed 128-byte buffer. oProc

@@ -130,6 +130,8 @@ namespace Stroke
                         // The return value is ignored, so a program that fails to start looks the
                         // same to the user as one that starts.
                         SystemCall.CreateProcess(newStroke.applicationPath, "", (IntPtr)0, (IntPtr)0, 0, 0, (IntPtr)0, (IntPtr)0, new byte[128], pInfo);
+                        SystemCall.CloseHandle((IntPtr)pInfo.Process);
+                        SystemCall.CloseHandle((IntPtr)pInfo.Thread);
                         SystemCall.ShowWindow(hSender, SystemCall.SW_HIDE);
 
                     }
@@ -232,6 +234,8 @@ namespace Stroke
                         
                         ProcessInfo pInfo = new ProcessInfo();
                         SystemCall.CreateProcess(newStroke.applicationPath, "", (IntPtr)0, (IntPtr)0, 0, 0, (IntPtr)0, (IntPtr)0, new byte[128], pInfo);
+                        SystemCall.CloseHandle((IntPtr)pInfo.Process);
+                        SystemCall.CloseHandle((IntPtr)pInfo.Thread);
                         SystemCall.ShowWindow(hSender, SystemCall.SW_HIDE);
                         res = ResAnalysisCommand.NULL;
                         return ResAnalysisCommand.NULL;

@@ -31,94 +31,98 @@ namespace Stroke
             // MakeEmpryStrokeListFile writes a valid empty list for first use.
             fileStrokesListStream = new FileStream(strokesListFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             binaryStrokesListReader = new BinaryReader(fileStrokesListStream);
-            upperStrokeCount = binaryStrokesListReader.ReadInt32();
-            upperLevelStroke = new SortedList(upperStrokeCount);
-            dragon = new Dragon();
-
-            // The record order read here must match MakeStrokeListFile exactly: type as Int32,
-            // ParentID, StrokeID, and for a root a child count followed by the child records.
-            for (int i = 1; i <= upperStrokeCount; i++)
+            try
             {
-                StrokeType childStrokeType;
-                CallStroke childCallStroke;
-                SMSStroke childsmsStroke;
-                LaunchStroke childLaunachStroke;
-                RootStroke parentStroke;
-                int strokeCountChild;
+                upperStrokeCount = binaryStrokesListReader.ReadInt32();
+                upperLevelStroke = new SortedList(upperStrokeCount);
+                dragon = new Dragon();
 
-                // An unknown type code falls to default and its two UInt32 fields are never read,
-                // so every record after it would be read out of step.
-                childStrokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
-                switch (childStrokeType)
+                // The record order read here must match MakeStrokeListFile exactly: type as Int32,
+                // ParentID, StrokeID, and for a root a child count followed by the child records.
+                for (int i = 1; i <= upperStrokeCount; i++)
                 {
-                    case StrokeType.phoneCall:
-                        // C# evaluates arguments left to right, so the first UInt32 read becomes
-                        // ParentID and the second StrokeID, matching the write order.
-                        childCallStroke = new CallStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                        dragon.LoadEtalon(ref childCallStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childCallStroke.ParentID) + "_" + Convert.ToString(childCallStroke.StrokeID) + ".strk");
-                        // SortedList.Add throws on a duplicate StrokeID, so a list file holding
-                        // the same top-level ID twice aborts loading.
-                        upperLevelStroke.Add(childCallStroke.StrokeID, childCallStroke);
-                        break;
-                    case StrokeType.smsSend:
-                        childsmsStroke = new SMSStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                        dragon.LoadEtalon(ref childsmsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childsmsStroke.ParentID) + "_" + Convert.ToString(childsmsStroke.StrokeID) + ".strk");
-                        upperLevelStroke.Add(childsmsStroke.StrokeID, childsmsStroke);
-                        break;
-                    case StrokeType.programLaunch:
-                        childLaunachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                        dragon.LoadEtalon(ref childLaunachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childLaunachStroke.ParentID) + "_" + Convert.ToString(childLaunachStroke.StrokeID) + ".strk");
-                        upperLevelStroke.Add(childLaunachStroke.StrokeID, childLaunachStroke);
-                        break;
-                    case StrokeType.root:
-                        parentStroke = new RootStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                        dragon.LoadEtalon(ref parentStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(parentStroke.ParentID) + "_" + Convert.ToString(parentStroke.StrokeID) + ".strk");
-                        // A root's child count comes after its own IDs; children are read only
-                        // here, so a root can never hold another root's children.
-                        strokeCountChild = binaryStrokesListReader.ReadInt32();
+                    StrokeType childStrokeType;
+                    CallStroke childCallStroke;
+                    SMSStroke childsmsStroke;
+                    LaunchStroke childLaunachStroke;
+                    RootStroke parentStroke;
+                    int strokeCountChild;
 
-                        for (int j = 1; j <= strokeCountChild; j++)
-                        {
-                            StrokeType strokeType;
-                            CallStroke callStroke;
-                            SMSStroke smsStroke;
-                            LaunchStroke launachStroke;
+                    // An unknown type code falls to default and its two UInt32 fields are never read,
+                    // so every record after it would be read out of step.
+                    childStrokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
+                    switch (childStrokeType)
+                    {
+                        case StrokeType.phoneCall:
+                            // C# evaluates arguments left to right, so the first UInt32 read becomes
+                            // ParentID and the second StrokeID, matching the write order.
+                            childCallStroke = new CallStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                            dragon.LoadEtalon(ref childCallStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childCallStroke.ParentID) + "_" + Convert.ToString(childCallStroke.StrokeID) + ".strk");
+                            // SortedList.Add throws on a duplicate StrokeID, so a list file holding
+                            // the same top-level ID twice aborts loading.
+                            upperLevelStroke.Add(childCallStroke.StrokeID, childCallStroke);
+                            break;
+                        case StrokeType.smsSend:
+                            childsmsStroke = new SMSStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                            dragon.LoadEtalon(ref childsmsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childsmsStroke.ParentID) + "_" + Convert.ToString(childsmsStroke.StrokeID) + ".strk");
+                            upperLevelStroke.Add(childsmsStroke.StrokeID, childsmsStroke);
+                            break;
+                        case StrokeType.programLaunch:
+                            childLaunachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                            dragon.LoadEtalon(ref childLaunachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childLaunachStroke.ParentID) + "_" + Convert.ToString(childLaunachStroke.StrokeID) + ".strk");
+                            upperLevelStroke.Add(childLaunachStroke.StrokeID, childLaunachStroke);
+                            break;
+                        case StrokeType.root:
+                            parentStroke = new RootStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                            dragon.LoadEtalon(ref parentStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(parentStroke.ParentID) + "_" + Convert.ToString(parentStroke.StrokeID) + ".strk");
+                            // A root's child count comes after its own IDs; children are read only
+                            // here, so a root can never hold another root's children.
+                            strokeCountChild = binaryStrokesListReader.ReadInt32();
 
-                            strokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
-                            switch (strokeType)
+                            for (int j = 1; j <= strokeCountChild; j++)
                             {
-                                case StrokeType.phoneCall:
-                                    callStroke = new CallStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                                    dragon.LoadEtalon(ref callStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(callStroke.ParentID) + "_" + Convert.ToString(callStroke.StrokeID) + ".strk");
-                                    parentStroke.childStrokes.Add(callStroke.StrokeID, callStroke);
-                                    break;
-                                case StrokeType.smsSend:
-                                    smsStroke = new SMSStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                                    dragon.LoadEtalon(ref smsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(smsStroke.ParentID) + "_" + Convert.ToString(smsStroke.StrokeID) + ".strk");
-                                    parentStroke.childStrokes.Add(smsStroke.StrokeID, smsStroke);
-                                    break;
-                                case StrokeType.programLaunch:
-                                    launachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                                    dragon.LoadEtalon(ref launachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launachStroke.ParentID) + "_" + Convert.ToString(launachStroke.StrokeID) + ".strk");
-                                    parentStroke.childStrokes.Add(launachStroke.StrokeID, launachStroke);
-                                    break;
-                                default:
-                                    break;
+                                StrokeType strokeType;
+                                CallStroke callStroke;
+                                SMSStroke smsStroke;
+                                LaunchStroke launachStroke;
+
+                                strokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
+                                switch (strokeType)
+                                {
+                                    case StrokeType.phoneCall:
+                                        callStroke = new CallStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                                        dragon.LoadEtalon(ref callStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(callStroke.ParentID) + "_" + Convert.ToString(callStroke.StrokeID) + ".strk");
+                                        parentStroke.childStrokes.Add(callStroke.StrokeID, callStroke);
+                                        break;
+                                    case StrokeType.smsSend:
+                                        smsStroke = new SMSStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                                        dragon.LoadEtalon(ref smsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(smsStroke.ParentID) + "_" + Convert.ToString(smsStroke.StrokeID) + ".strk");
+                                        parentStroke.childStrokes.Add(smsStroke.StrokeID, smsStroke);
+                                        break;
+                                    case StrokeType.programLaunch:
+                                        launachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                                        dragon.LoadEtalon(ref launachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launachStroke.ParentID) + "_" + Convert.ToString(launachStroke.StrokeID) + ".strk");
+                                        parentStroke.childStrokes.Add(launachStroke.StrokeID, launachStroke);
+                                        break;
+                                    default:
+                                        break;
+                                }
                             }
-                        }
-                        // The root is added only after all its children have loaded, so a failure
-                        // partway through never leaves a half-filled root in the list.
-                        upperLevelStroke.Add(parentStroke.StrokeID, parentStroke);
-                        break;
-                    default:
-                        break;
-                }
+                            // The root is added only after all its children have loaded, so a failure
+                            // partway through never leaves a half-filled root in the list.
+                            upperLevelStroke.Add(parentStroke.StrokeID, parentStroke);
+                            break;
+                        default:
+                            break;
+                    }
                 
+                }
             }
-            // Closing only happens on the normal path; an exception while loading leaves the file
-            // handle open.
-            binaryStrokesListReader.Close();
-            fileStrokesListStream.Close();
+            finally
+            {
+                binaryStrokesListReader.Close();
+                fileStrokesListStream.Close();
+            }
         }
 
         public void SaveEtalons()
