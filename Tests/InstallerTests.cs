@@ -130,6 +130,33 @@ namespace Tests
             Assert.IsTrue(File.Exists(marker));
         }
 
+        /// <summary>
+        /// A file in use can't be deleted (played by an immutable file): reinstall and removal stop
+        /// and say so, before the shortcuts and the marker are gone
+        /// </summary>
+        [Test]
+        public void Job14_15_AFileInUseStopsReinstallAndRemoval()
+        {
+            Installed();
+            string exe = "\"" + Path.Combine(folder, "VELTADEX Stroke.exe") + "\"";
+            string refused = "Не удалось удалить файлы VELTADEX Stroke. Закройте VELTADEX Stroke и повторите попытку.";
+            Process.Start("chattr", "+i " + exe).WaitForExit();
+            try
+            {
+                CollectionAssert.AreEqual(new[] { "Восстановить систему команд после переустановки?", refused },
+                    Ui.Answer(() => typeof(Install).Assembly.EntryPoint.Invoke(null, null), Ui.Menu(typeof(Uninstall), "menuItem2"), Ui.Reply(DialogResult.Yes), Ui.Reply(DialogResult.OK)));
+                CollectionAssert.AreEqual(new[] { refused },
+                    Ui.Answer(() => typeof(Install).Assembly.EntryPoint.Invoke(null, null), Choose("DeleteRadioBtn"), Ui.Reply(DialogResult.OK)));
+            }
+            finally
+            {
+                Process.Start("chattr", "-i " + exe).WaitForExit();
+            }
+            foreach (string shortcut in shortcuts)
+                Assert.IsTrue(File.Exists(shortcut), shortcut);
+            Assert.IsTrue(File.Exists(marker));
+        }
+
         [Test]
         public void Job15_RemoveLeavesNoFileShortcutOrMarker()
         {

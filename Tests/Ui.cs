@@ -13,6 +13,7 @@ namespace Tests
     static class Ui
     {
         static List<string> messages = new List<string>();
+        static Exception failed;
 
         /// <summary>
         /// Runs the action, answering its windows; returns the texts of the message boxes
@@ -38,9 +39,12 @@ namespace Tests
                 }
             };
             messages = new List<string>();
+            failed = null;
             timer.Start();
             try { action(); }
             finally { timer.Dispose(); }
+            if (failed != null)
+                throw new InvalidOperationException("the menu item failed", failed);
             if (next < steps.Length)
                 throw new InvalidOperationException("step " + next + " was not reached");
             return messages;
@@ -96,7 +100,12 @@ namespace Tests
             {
                 if (form.GetType() != window)
                     return false;
-                form.BeginInvoke(new MethodInvoker(Field<MenuItem>(form, item).PerformClick));
+                // an exception in a BeginInvoke'd call is lost: it ends the program's windows instead
+                form.BeginInvoke(new MethodInvoker(delegate
+                {
+                    try { Field<MenuItem>(form, item).PerformClick(); }
+                    catch (Exception e) { failed = e; Application.Exit(); }
+                }));
                 return true;
             };
         }

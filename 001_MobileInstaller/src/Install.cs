@@ -126,8 +126,10 @@ namespace MobileInstaller
             // bytes.
             Image ImgSave = System.Drawing.Image.FromHbitmap(Background.GetHbitmap());
             ImgSave.Save(@"\Program Files\VELTADEX\VELTADEX Stroke\background.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+            ImgSave.Dispose();
             ImgSave = System.Drawing.Image.FromHbitmap(exit.GetHbitmap());
             ImgSave.Save(@"\Program Files\VELTADEX\VELTADEX Stroke\exit.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+            ImgSave.Dispose();
             ImgSave = System.Drawing.Image.FromHbitmap(time_bar.GetHbitmap());
             ImgSave.Save(@"\Program Files\VELTADEX\VELTADEX Stroke\Time_bar.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
 
@@ -207,6 +209,8 @@ namespace MobileInstaller
                 // Launches Stroke options.exe and continues at once. The process is not awaited
                 // and its result is not checked.
                 CreateProcess(@"\Program files\VELTADEX\VELTADEX Stroke\Stroke options.exe", "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], prInfo2);
+                SystemCall.CloseHandle((IntPtr)prInfo2.Process);
+                SystemCall.CloseHandle((IntPtr)prInfo2.Thread);
             }
 
             MessageBox.Show("VELTADEX Stroke успешно установлен! Советуем перезагрузить устройство перед продолжением работы.");

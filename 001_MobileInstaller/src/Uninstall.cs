@@ -174,13 +174,21 @@ namespace MobileInstaller
                     list = Directory.GetFiles("\\Program Files\\VELTADEX\\VELTADEX Stroke\\");
                     foreach (string Path in list)
                     {
-                        // A file that cannot be deleted throws and ends the loop. The catch below
-                        // swallows it, so any remaining files stay in place.
+                        // A file that cannot be deleted (in use) throws and ends the loop. The
+                        // catch below then stops before the shortcuts and the marker are removed.
                         File.Delete(Path);
                     }
                 }
+                catch (DirectoryNotFoundException)
+                {
+                }
                 catch (Exception)
                 {
+                    Cursor.Current = Cursors.Default;
+                    Cursor.Hide();
+                    MessageBox.Show("Не удалось удалить файлы VELTADEX Stroke. Закройте VELTADEX Stroke и повторите попытку.");
+                    Application.Exit();
+                    return;
                 }
             }
             else
@@ -191,8 +199,16 @@ namespace MobileInstaller
                     // ignored, so removal still continues to the shortcuts.
                     Directory.Delete("\\Program Files\\VELTADEX\\VELTADEX Stroke\\", true);
                 }
+                catch (DirectoryNotFoundException)
+                {
+                }
                 catch (Exception)
                 {
+                    Cursor.Current = Cursors.Default;
+                    Cursor.Hide();
+                    MessageBox.Show("Не удалось удалить файлы VELTADEX Stroke. Закройте VELTADEX Stroke и повторите попытку.");
+                    Application.Exit();
+                    return;
                 }
             }
 
@@ -284,8 +300,10 @@ namespace MobileInstaller
                 // Each resource bitmap is saved as BMP by way of an HBITMAP.
                 Image ImgSave = System.Drawing.Image.FromHbitmap(Background.GetHbitmap());
                 ImgSave.Save(@"\Program Files\VELTADEX\VELTADEX Stroke\background.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+                ImgSave.Dispose();
                 ImgSave = System.Drawing.Image.FromHbitmap(exit.GetHbitmap());
                 ImgSave.Save(@"\Program Files\VELTADEX\VELTADEX Stroke\exit.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+                ImgSave.Dispose();
                 ImgSave = System.Drawing.Image.FromHbitmap(time_bar.GetHbitmap());
                 ImgSave.Save(@"\Program Files\VELTADEX\VELTADEX Stroke\Time_bar.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
                 ImgSave.Dispose(); Background.Dispose(); exit.Dispose(); time_bar.Dispose();
@@ -364,6 +382,8 @@ namespace MobileInstaller
                     // Stroke options.exe is launched without waiting. The installer then shows its
                     // message and exits.
                     CreateProcess(@"\Program files\VELTADEX\VELTADEX Stroke\Stroke options.exe", "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], prInfo2);
+                    SystemCall.CloseHandle((IntPtr)prInfo2.Process);
+                    SystemCall.CloseHandle((IntPtr)prInfo2.Thread);
                 }
 
                 MessageBox.Show("VELTADEX Stroke успешно переустановлен! Советуем перезагрузить устройство перед продолжением работы.");
