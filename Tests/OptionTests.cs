@@ -146,6 +146,8 @@ namespace Tests
             {
                 CollectionAssert.AreEqual(new[] { "Прежде чем начать настройку, закройте VELTADEX Stroke." },
                     Ui.Answer(() => typeof(Option).Assembly.EntryPoint.Invoke(null, null), Ui.Reply(DialogResult.OK)));
+                Application.DoEvents(); // takes the quit message that Application.Exit left for the next loop
+                Assert.AreEqual(0, Application.OpenForms.Count, "the refused start opened its window");
             }
             finally
             {
@@ -283,6 +285,17 @@ namespace Tests
             Assert.AreEqual(Color.FromArgb(200, 100, 50).ToArgb(), saved.GetPixel(10, 60).ToArgb());
             Assert.AreEqual(Color.FromArgb((200 * 102 + timeBar.R * 153) / 255, (100 * 102 + timeBar.G * 153) / 255, (50 * 102 + timeBar.B * 153) / 255).ToArgb(), saved.GetPixel(10, 114 + 5).ToArgb());
             Assert.AreEqual(Color.FromArgb((200 * 63 + exit.R * 192) / 255, (100 * 63 + exit.G * 192) / 255, (50 * 63 + exit.B * 192) / 255).ToArgb(), saved.GetPixel(205 + 15, 285 + 15).ToArgb());
+
+            // a picture with a palette, picked next, is blended too
+            Bitmap indexed = new Bitmap(240, 320, PixelFormat.Format8bppIndexed);
+            ColorPalette palette = indexed.Palette;
+            palette.Entries[0] = Color.FromArgb(20, 40, 60);
+            indexed.Palette = palette;
+            indexed.Save(picture = Path.Combine(dir, "indexed.bmp"), ImageFormat.Bmp);
+            Ui.Answer(() => Click(option, "GetPicturePathBtn"), Ui.Pick(picture));
+            CollectionAssert.AreEqual(new[] { "Изображение сохранено." }, Ui.Answer(() => Click(option, "ChangePictureBtn"), Ui.Reply(DialogResult.OK)));
+            saved = new Bitmap(new MemoryStream(File.ReadAllBytes(Path.Combine(appPath, "background.bmp"))));
+            Assert.AreEqual(Color.FromArgb(20, 40, 60).ToArgb(), saved.GetPixel(10, 60).ToArgb());
         }
     }
 }

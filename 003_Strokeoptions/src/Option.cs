@@ -52,9 +52,12 @@ namespace Stroke_options
             if (File.Exists(appPath + "\\paramFile.dat"))
             {
                 MessageBox.Show("Прежде чем начать настройку, закройте VELTADEX Stroke.");
-                // Application.Exit does not stop the constructor; the rest of it still runs and
-                // opens the stroke list and config file.
+                // Application.Exit does not stop the constructor, so it returns here, disposed:
+                // Program.Main does not open the form, and the stroke list and config file stay
+                // closed.
                 Application.Exit();
+                Dispose();
+                return;
             }
             else
             {
@@ -243,6 +246,7 @@ namespace Stroke_options
             string description = setting.description;
             string numberORpath = setting.numberORpath;
             StrokeType type = setting.type;
+            input.Dispose(); setting.Dispose();
 
             //Выделет память под новый "жест"
             StrokeStructure stroke = null;
@@ -324,6 +328,7 @@ namespace Stroke_options
                     string descript = setting.description;
                     string numORpath = setting.numberORpath;
                     StrokeType type = setting.type;
+                    input.Dispose(); setting.Dispose();
 
                     //Выделет память под новый "жест"
                     StrokeStructure stroke = null;
@@ -487,6 +492,7 @@ namespace Stroke_options
 
                 input.ShowDialog();
                 setting.ShowDialog();
+                input.Dispose(); setting.Dispose();
 
                 //Скидывает выделение
                 CommandTreeView.SelectedNode = null;
@@ -660,7 +666,11 @@ namespace Stroke_options
                 {
                     try
                     {
-                        backgroundPicture = new Bitmap(fd.fileName);
+                        if (backgroundPicture != null) backgroundPicture.Dispose();
+                        // A full colour copy: the blend sets pixels, which a picture with a palette
+                        // does not allow.
+                        using (Bitmap picture = new Bitmap(fd.fileName))
+                            backgroundPicture = new Bitmap(picture);
                     }
                     catch (Exception)
                     {
@@ -694,9 +704,11 @@ namespace Stroke_options
             if (endFlagSizePicture)
             {
                 //Загрузка элемента временной шкалы
+                if (timeBarPicture != null) timeBarPicture.Dispose();
                 timeBarPicture = new Bitmap(appPath + "\\Time_bar.bmp");
 
                 //Загрузка элемента выхода
+                if (exitPicture != null) exitPicture.Dispose();
                 exitPicture = new Bitmap(appPath + "\\exit.bmp");
             }
             #endregion
@@ -830,7 +842,9 @@ namespace Stroke_options
                 {
                     MessageBox.Show("Изображение не удалось сохранить!");
                     Application.Exit();
+                    return;
                 }
+                image.Dispose();
 
                 //Возвращаем курсор
                 Cursor.Current = Cursors.Default;

@@ -11,7 +11,10 @@ namespace Stroke_options
         [STAThread]
         static void Main()
         {
-            Application.Run(new Option());
+            Option option = new Option();
+            //Окно не открывается, если настройка отказала (VELTADEX Stroke запущена)
+            if (!option.IsDisposed)
+                Application.Run(option);
         }
     }
 }
