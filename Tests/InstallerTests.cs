@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace Tests
 {
     /// <summary>
-    /// The installer (001_MobileInstaller): jobs 12-16, started as Program starts it; the phone's
+    /// The installer (MobileInstaller): jobs 12-16, started as Program starts it; the phone's
     /// folders (this machine's /Program Files and /Windows) are left as they were found
     /// </summary>
     [TestFixture]

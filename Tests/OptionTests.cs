@@ -12,7 +12,7 @@ using Stroke_options;
 namespace Tests
 {
     /// <summary>
-    /// Stroke options (003_Strokeoptions): jobs 5-11, through Option and its dialogs
+    /// Stroke options (Stroke_options): jobs 5-11, through Option and its dialogs
     /// </summary>
     [TestFixture]
     public class OptionTests
@@ -29,7 +29,7 @@ namespace Tests
             StrokeManager.MakeEmpryStrokeListFile(Path.Combine(Strokes, "StrokesList.dat"));
             File.WriteAllBytes(Path.Combine(appPath, "config.dat"), new byte[] { 1, 0, 0, 0, 0, 0 });
             File.Delete(Path.Combine(appPath, "paramFile.dat")); // left by a VELTADEX Stroke test that failed
-            File.Copy(Path.Combine(appPath, "../../002_Stroke/data/background.bmp"), Path.Combine(appPath, "background.bmp"), true);
+            File.Copy(Path.Combine(appPath, "../../Stroke/data/background.bmp"), Path.Combine(appPath, "background.bmp"), true);
             dir = Path.Combine(Path.GetTempPath(), "options-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
         }

@@ -11,7 +11,7 @@ using Stroke;
 namespace Tests
 {
     /// <summary>
-    /// VELTADEX Stroke (002_Stroke): jobs 1-4 and the rules they rest on
+    /// VELTADEX Stroke (Stroke): jobs 1-4 and the rules they rest on
     /// </summary>
     [TestFixture]
     public class StrokeTests
