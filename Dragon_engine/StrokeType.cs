@@ -1,17 +1,17 @@
 namespace Dragon_engine
 {
     /// <summary>
-    /// Тип команды росчерка. Одно значение носит несколько имен: так его называют разные части программы.
+    /// Тип команды росчерка
     /// </summary>
     public enum StrokeType
     {
         /// <summary>Главный узел (группа команд)</summary>
-        Root = 1, root = 1, CALL = 1,
+        Root = 1,
         /// <summary>Звонок</summary>
-        Call = 2, phoneCall = 2, START = 2,
+        Call = 2,
         /// <summary>Запуск приложения</summary>
-        Launch = 3, programLaunch = 3, STARTAPP = 3,
+        Launch = 3,
         /// <summary>Новое SMS</summary>
-        SMS = 4, smsSend = 4
+        SMS = 4
     }
 }

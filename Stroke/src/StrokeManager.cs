@@ -53,7 +53,7 @@ namespace Stroke
                     childStrokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
                     switch (childStrokeType)
                     {
-                        case StrokeType.phoneCall:
+                        case StrokeType.Call:
                             // C# evaluates arguments left to right, so the first UInt32 read becomes
                             // ParentID and the second StrokeID, matching the write order.
                             childCallStroke = new CallStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
@@ -62,17 +62,17 @@ namespace Stroke
                             // the same top-level ID twice aborts loading.
                             upperLevelStroke.Add(childCallStroke.StrokeID, childCallStroke);
                             break;
-                        case StrokeType.smsSend:
+                        case StrokeType.SMS:
                             childsmsStroke = new SMSStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
                             dragon.LoadEtalon(ref childsmsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childsmsStroke.ParentID) + "_" + Convert.ToString(childsmsStroke.StrokeID) + ".strk");
                             upperLevelStroke.Add(childsmsStroke.StrokeID, childsmsStroke);
                             break;
-                        case StrokeType.programLaunch:
+                        case StrokeType.Launch:
                             childLaunachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
                             dragon.LoadEtalon(ref childLaunachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childLaunachStroke.ParentID) + "_" + Convert.ToString(childLaunachStroke.StrokeID) + ".strk");
                             upperLevelStroke.Add(childLaunachStroke.StrokeID, childLaunachStroke);
                             break;
-                        case StrokeType.root:
+                        case StrokeType.Root:
                             parentStroke = new RootStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
                             dragon.LoadEtalon(ref parentStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(parentStroke.ParentID) + "_" + Convert.ToString(parentStroke.StrokeID) + ".strk");
                             // A root's child count comes after its own IDs; children are read only
@@ -89,17 +89,17 @@ namespace Stroke
                                 strokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
                                 switch (strokeType)
                                 {
-                                    case StrokeType.phoneCall:
+                                    case StrokeType.Call:
                                         callStroke = new CallStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
                                         dragon.LoadEtalon(ref callStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(callStroke.ParentID) + "_" + Convert.ToString(callStroke.StrokeID) + ".strk");
                                         parentStroke.childStrokes.Add(callStroke.StrokeID, callStroke);
                                         break;
-                                    case StrokeType.smsSend:
+                                    case StrokeType.SMS:
                                         smsStroke = new SMSStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
                                         dragon.LoadEtalon(ref smsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(smsStroke.ParentID) + "_" + Convert.ToString(smsStroke.StrokeID) + ".strk");
                                         parentStroke.childStrokes.Add(smsStroke.StrokeID, smsStroke);
                                         break;
-                                    case StrokeType.programLaunch:
+                                    case StrokeType.Launch:
                                         launachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
                                         dragon.LoadEtalon(ref launachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launachStroke.ParentID) + "_" + Convert.ToString(launachStroke.StrokeID) + ".strk");
                                         parentStroke.childStrokes.Add(launachStroke.StrokeID, launachStroke);
@@ -218,16 +218,16 @@ namespace Stroke
             foreach (StrokeStructure stroke in upperLevelStroke.GetValueList())
             {
                 if (stroke is CallStroke)
-                    binaryStrokesListWriter.Write((int)StrokeType.phoneCall);
+                    binaryStrokesListWriter.Write((int)StrokeType.Call);
                 else
                     if (stroke is SMSStroke)
-                        binaryStrokesListWriter.Write((int)StrokeType.smsSend);
+                        binaryStrokesListWriter.Write((int)StrokeType.SMS);
                     else
                         if (stroke is LaunchStroke)
-                            binaryStrokesListWriter.Write((int)StrokeType.programLaunch);
+                            binaryStrokesListWriter.Write((int)StrokeType.Launch);
                         else
                             if (stroke is RootStroke)
-                                binaryStrokesListWriter.Write((int)StrokeType.root);
+                                binaryStrokesListWriter.Write((int)StrokeType.Root);
 
                 binaryStrokesListWriter.Write(stroke.ParentID);
                 binaryStrokesListWriter.Write(stroke.StrokeID);
@@ -245,13 +245,13 @@ namespace Stroke
                         // A root found among children writes no type code but still writes both
                         // IDs, which would shift every later record the reader sees.
                         if (childStroke is CallStroke)
-                            binaryStrokesListWriter.Write((int)StrokeType.phoneCall);
+                            binaryStrokesListWriter.Write((int)StrokeType.Call);
                         else
                             if (childStroke is SMSStroke)
-                                binaryStrokesListWriter.Write((int)StrokeType.smsSend);
+                                binaryStrokesListWriter.Write((int)StrokeType.SMS);
                             else
                                 if (childStroke is LaunchStroke)
-                                    binaryStrokesListWriter.Write((int)StrokeType.programLaunch);
+                                    binaryStrokesListWriter.Write((int)StrokeType.Launch);
 
                         binaryStrokesListWriter.Write(childStroke.ParentID);
                         binaryStrokesListWriter.Write(childStroke.StrokeID);

@@ -194,10 +194,10 @@ namespace Stroke_options
             // the enum members, not the item texts.
             switch ((Dragon_engine.StrokeType)(comboBox1.SelectedIndex+offset))
             {
-                case Dragon_engine.StrokeType.CALL: //Переход на ступеньку ниже
+                case Dragon_engine.StrokeType.Root: //Переход на ступеньку ниже
                 XPanel.Visible = false;
                 break;
-                case Dragon_engine.StrokeType.START: //Звонок
+                case Dragon_engine.StrokeType.Call: //Звонок
                 XLabel.Text = "Телефонный номер";
                 PhoneLabel.Visible = true;
                 XPanel.Visible = true;
@@ -207,7 +207,7 @@ namespace Stroke_options
                 PhoneLabel.Visible = true;
                 XPanel.Visible = true;
                 break;
-                case Dragon_engine.StrokeType.STARTAPP: //Запаск программы
+                case Dragon_engine.StrokeType.Launch: //Запаск программы
                 XLabel.Text = "Путь к приложению";
                 PhoneLabel.Visible = false;
                 XPanel.Visible = true;
@@ -289,10 +289,10 @@ namespace Stroke_options
                 NameBox.Enabled = false; comboBox1.Enabled = false;
                 switch (type)
                 {
-                    case Dragon_engine.StrokeType.CALL:
+                    case Dragon_engine.StrokeType.Root:
                         XPanel.Visible = false;
                         break;
-                    case Dragon_engine.StrokeType.START:
+                    case Dragon_engine.StrokeType.Call:
                         XLabel.Text = "Телефонный номер";
                         XButton.Visible = false;
                         PhoneLabel.Visible = false;
@@ -304,7 +304,7 @@ namespace Stroke_options
                         PhoneLabel.Visible = false;
                         XPanel.Visible = true;
                         break;
-                    case Dragon_engine.StrokeType.STARTAPP:
+                    case Dragon_engine.StrokeType.Launch:
                         XLabel.Text = "Путь к приложению";
                         XButton.Visible = false;
                         PhoneLabel.Visible = false;
@@ -350,7 +350,7 @@ namespace Stroke_options
             Cursor.Show();
             switch ((Dragon_engine.StrokeType)(comboBox1.SelectedIndex + offset))
             {
-                case Dragon_engine.StrokeType.START: //Звонок
+                case Dragon_engine.StrokeType.Call: //Звонок
                     Stroke_options.ContactSelector cs = new Stroke_options.ContactSelector();
                     cs.ShowDialog();
                     XBox.Text = cs.telephoneNumber;
@@ -384,7 +384,7 @@ namespace Stroke_options
                     NameBox.Text = ca.name;
                     ca.Dispose();
                     break;
-                case Dragon_engine.StrokeType.STARTAPP: //Запаск программы
+                case Dragon_engine.StrokeType.Launch: //Запаск программы
                     Stroke_options.ExecutableFileSelector efs = new Stroke_options.ExecutableFileSelector();
                     efs.AddExtensionForFiltering(".exe");
                     // The wait cursor is dropped before the file picker opens, so it does not stay
