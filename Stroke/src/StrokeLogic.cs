@@ -129,7 +129,7 @@ namespace Stroke
                         ProcessInfo pInfo = new ProcessInfo();
                         // The return value is ignored, so a program that fails to start looks the
                         // same to the user as one that starts.
-                        SystemCall.CreateProcess(newStroke.applicationPath, "", (IntPtr)0, (IntPtr)0, 0, 0, (IntPtr)0, (IntPtr)0, new byte[128], pInfo);
+                        SystemCall.CreateProcess(newStroke.applicationPath, "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], pInfo);
                         SystemCall.CloseHandle((IntPtr)pInfo.Process);
                         SystemCall.CloseHandle((IntPtr)pInfo.Thread);
                         SystemCall.ShowWindow(hSender, SystemCall.SW_HIDE);
@@ -233,7 +233,7 @@ namespace Stroke
                     {
                         
                         ProcessInfo pInfo = new ProcessInfo();
-                        SystemCall.CreateProcess(newStroke.applicationPath, "", (IntPtr)0, (IntPtr)0, 0, 0, (IntPtr)0, (IntPtr)0, new byte[128], pInfo);
+                        SystemCall.CreateProcess(newStroke.applicationPath, "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], pInfo);
                         SystemCall.CloseHandle((IntPtr)pInfo.Process);
                         SystemCall.CloseHandle((IntPtr)pInfo.Thread);
                         SystemCall.ShowWindow(hSender, SystemCall.SW_HIDE);

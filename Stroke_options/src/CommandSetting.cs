@@ -221,10 +221,10 @@ namespace Stroke_options
         private void CommandSetting_Closing(object sender, CancelEventArgs e)
         {
             
-            // The type equal to 1 needs only a name. Every other type also needs the parameter
+            // A group (Root) needs only a name. Every other type also needs the parameter
             // field filled.
-            if (comboBox1.SelectedIndex
-                +offset == 1)
+            if ((Dragon_engine.StrokeType)(comboBox1.SelectedIndex
+                +offset) == Dragon_engine.StrokeType.Root)
             {
                 if (String.Compare(NameBox.Text,"")==0)
                 {
@@ -354,9 +354,9 @@ namespace Stroke_options
                     Stroke_options.ContactSelector cs = new Stroke_options.ContactSelector();
                     cs.ShowDialog();
                     XBox.Text = cs.telephoneNumber;
-                    // Reselecting the index mapped to type 2 makes the handler reset the panel for
+                    // Reselecting the index mapped to Call makes the handler reset the panel for
                     // a phone number. The index saved at the start is restored after the switch.
-                    comboBox1.SelectedIndex = 2 - offset;
+                    comboBox1.SelectedIndex = (int)Dragon_engine.StrokeType.Call - offset;
                     NameBox.Text = cs.name;
                     cs.Dispose();
                     break;
@@ -364,7 +364,7 @@ namespace Stroke_options
                     Stroke_options.ContactSelector ca = new Stroke_options.ContactSelector();
                     ca.ShowDialog(); 
                     XBox.Text = ca.telephoneNumber;
-                    comboBox1.SelectedIndex = 2 - offset;
+                    comboBox1.SelectedIndex = (int)Dragon_engine.StrokeType.Call - offset;
                     //изменим название
                     if (ca.name.IndexOf("Мобильный") != -1)
                     {
