@@ -22,7 +22,7 @@ namespace Stroke_options
             this.AddRootBtn = new System.Windows.Forms.Button();
             this.label1 = new System.Windows.Forms.Label();
             this.CommandTreeView = new System.Windows.Forms.TreeView();
-            this.Сonfirmation = new System.Windows.Forms.TabPage();
+            this.Confirmation = new System.Windows.Forms.TabPage();
             this.label4 = new System.Windows.Forms.Label();
             this.radioButton2 = new System.Windows.Forms.RadioButton();
             this.radioButton1 = new System.Windows.Forms.RadioButton();
@@ -46,7 +46,7 @@ namespace Stroke_options
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.TabControl.SuspendLayout();
             this.Command.SuspendLayout();
-            this.Сonfirmation.SuspendLayout();
+            this.Confirmation.SuspendLayout();
             this.View.SuspendLayout();
             this.Lock.SuspendLayout();
             this.About.SuspendLayout();
@@ -55,7 +55,7 @@ namespace Stroke_options
             // TabControl
             // 
             this.TabControl.Controls.Add(this.Command);
-            this.TabControl.Controls.Add(this.Сonfirmation);
+            this.TabControl.Controls.Add(this.Confirmation);
             this.TabControl.Controls.Add(this.View);
             this.TabControl.Controls.Add(this.Lock);
             this.TabControl.Controls.Add(this.About);
@@ -128,15 +128,15 @@ namespace Stroke_options
             this.CommandTreeView.Size = new System.Drawing.Size(230, 100);
             this.CommandTreeView.TabIndex = 0;
             // 
-            // Сonfirmation
+            // Confirmation
             // 
-            this.Сonfirmation.Controls.Add(this.label4);
-            this.Сonfirmation.Controls.Add(this.radioButton2);
-            this.Сonfirmation.Controls.Add(this.radioButton1);
-            this.Сonfirmation.Location = new System.Drawing.Point(0, 0);
-            this.Сonfirmation.Name = "Сonfirmation";
-            this.Сonfirmation.Size = new System.Drawing.Size(232, 242);
-            this.Сonfirmation.Text = "Подтверждение";
+            this.Confirmation.Controls.Add(this.label4);
+            this.Confirmation.Controls.Add(this.radioButton2);
+            this.Confirmation.Controls.Add(this.radioButton1);
+            this.Confirmation.Location = new System.Drawing.Point(0, 0);
+            this.Confirmation.Name = "Confirmation";
+            this.Confirmation.Size = new System.Drawing.Size(232, 242);
+            this.Confirmation.Text = "Подтверждение";
             // 
             // label4
             // 
@@ -332,7 +332,7 @@ namespace Stroke_options
             this.Closing += new System.ComponentModel.CancelEventHandler(this.Option_Closing);
             this.TabControl.ResumeLayout(false);
             this.Command.ResumeLayout(false);
-            this.Сonfirmation.ResumeLayout(false);
+            this.Confirmation.ResumeLayout(false);
             this.View.ResumeLayout(false);
             this.Lock.ResumeLayout(false);
             this.About.ResumeLayout(false);
@@ -356,7 +356,7 @@ namespace Stroke_options
         private System.Windows.Forms.Button ChangePictureBtn;
         private System.Windows.Forms.Button GetPicturePathBtn;
         private System.Windows.Forms.ProgressBar progressBar1;
-        private System.Windows.Forms.TabPage Сonfirmation;
+        private System.Windows.Forms.TabPage Confirmation;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.RadioButton radioButton2;
         private System.Windows.Forms.RadioButton radioButton1;
