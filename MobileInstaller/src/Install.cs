@@ -56,13 +56,13 @@ namespace MobileInstaller
 
             //Ресурсы
 
-            byte[] arrby = MobileInstaller.Properties.Resources.VELTADEX_Stroke;
+            byte[] strokeExe = MobileInstaller.Properties.Resources.VELTADEX_Stroke;
             // Every resource is loaded before anything is written, so a missing resource throws
             // before any file is created.
-            byte[] arrby2 = MobileInstaller.Properties.Resources.Dragon_engine__managed_;
-            byte[] arrby3 = MobileInstaller.Properties.Resources.Stroke_options;
-            byte[] arrby4 = MobileInstaller.Properties.Resources.config;
-            byte[] arrby5 = MobileInstaller.Properties.Resources.StrokesList;
+            byte[] engineDll = MobileInstaller.Properties.Resources.Dragon_engine__managed_;
+            byte[] optionsExe = MobileInstaller.Properties.Resources.Stroke_options;
+            byte[] configDat = MobileInstaller.Properties.Resources.config;
+            byte[] strokesListDat = MobileInstaller.Properties.Resources.StrokesList;
             byte[] _StrkExit = MobileInstaller.Properties.Resources.Exit1;
             byte[] _StrkCollapse = MobileInstaller.Properties.Resources.Collapse;
             Bitmap Background = MobileInstaller.Properties.Resources.background;
@@ -76,7 +76,7 @@ namespace MobileInstaller
             // FileMode.Create overwrites files left from an earlier install.
             FileStream fs = new FileStream(@"\Program Files\VELTADEX\VELTADEX Stroke\VELTADEX Stroke.exe", FileMode.Create, FileAccess.Write, FileShare.Write);
             BinaryWriter aWriter = new BinaryWriter(fs);
-            aWriter.Write(arrby, 0, arrby.Length);
+            aWriter.Write(strokeExe, 0, strokeExe.Length);
             // Each writer and stream is closed before the next file is opened. An exception on any
             // file aborts the rest of the install, because none of these writes are caught.
             aWriter.Close();
@@ -84,19 +84,19 @@ namespace MobileInstaller
 
             fs = new FileStream(@"\Program Files\VELTADEX\VELTADEX Stroke\Dragon engine (managed).dll", FileMode.Create, FileAccess.Write, FileShare.Write);
             aWriter = new BinaryWriter(fs);
-            aWriter.Write(arrby2, 0, arrby2.Length);
+            aWriter.Write(engineDll, 0, engineDll.Length);
             aWriter.Close();
             fs.Close();
 
             fs = new FileStream(@"\Program Files\VELTADEX\VELTADEX Stroke\Stroke options.exe", FileMode.Create, FileAccess.Write, FileShare.Write);
             aWriter = new BinaryWriter(fs);
-            aWriter.Write(arrby3, 0, arrby3.Length);
+            aWriter.Write(optionsExe, 0, optionsExe.Length);
             aWriter.Close();
             fs.Close();
 
             fs = new FileStream("\\Program Files\\VELTADEX\\VELTADEX Stroke\\config.dat", FileMode.Create, FileAccess.Write, FileShare.Write);
             aWriter = new BinaryWriter(fs);
-            aWriter.Write(arrby4, 0, arrby4.Length);
+            aWriter.Write(configDat, 0, configDat.Length);
             aWriter.Close();
             fs.Close();
 
@@ -106,7 +106,7 @@ namespace MobileInstaller
 
             fs = new FileStream("\\Program Files\\VELTADEX\\VELTADEX Stroke\\Strokes\\StrokesList.dat", FileMode.Create, FileAccess.Write, FileShare.Write);
             aWriter = new BinaryWriter(fs);
-            aWriter.Write(arrby5, 0, arrby5.Length);
+            aWriter.Write(strokesListDat, 0, strokesListDat.Length);
             aWriter.Close();
             fs.Close();
 
@@ -198,19 +198,19 @@ namespace MobileInstaller
             // shortcut.
             fs = new FileStream("\\Windows\\VELTADEX Stroke.info", FileMode.Create, FileAccess.Write, FileShare.Write);
             aWriter = new BinaryWriter(fs);
-            aWriter.Write((bool)true);
+            aWriter.Write(true);
             aWriter.Close(); fs.Close();
 
             Cursor.Current = Cursors.Default;
             Cursor.Hide();
             if (MessageBox.Show("Прежде чем использовать VELTADEX Stroke советуем настроить приложение. Перейти к настройке?", "Настройка", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
             {
-                ProcessInfo prInfo2 = new ProcessInfo();
+                ProcessInfo prInfo = new ProcessInfo();
                 // Launches Stroke options.exe and continues at once. The process is not awaited
                 // and its result is not checked.
-                CreateProcess(@"\Program files\VELTADEX\VELTADEX Stroke\Stroke options.exe", "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], prInfo2);
-                SystemCall.CloseHandle((IntPtr)prInfo2.Process);
-                SystemCall.CloseHandle((IntPtr)prInfo2.Thread);
+                CreateProcess(@"\Program files\VELTADEX\VELTADEX Stroke\Stroke options.exe", "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], prInfo);
+                SystemCall.CloseHandle((IntPtr)prInfo.Process);
+                SystemCall.CloseHandle((IntPtr)prInfo.Thread);
             }
 
             MessageBox.Show("VELTADEX Stroke успешно установлен! Советуем перезагрузить устройство перед продолжением работы.");

@@ -150,33 +150,32 @@ namespace MobileInstaller
             // RepareRadioBtn.Checked is read again further down to decide whether to reinstall.
             RepareRadioBtn.Enabled = false;
             DeleteRadioBtn.Enabled = false;
-            bool repare = false;
+            bool keepStrokes = false;
             Cursor.Current = Cursors.WaitCursor;
             Cursor.Show();
 
             if (RepareRadioBtn.Checked)
             {
-                // The question is asked only for reinstall. "Yes" sets repare, which keeps the
-                // Strokes folder; for removal repare stays false.
+                // The question is asked only for reinstall. "Yes" sets keepStrokes, which keeps the
+                // Strokes folder; for removal keepStrokes stays false.
                 if (MessageBox.Show("Восстановить систему команд после переустановки?", "Система команд", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                 {
-                    repare = true;
+                    keepStrokes = true;
                 }
             }
 
-            if (repare)
+            if (keepStrokes)
             {
                 try
                 {
-                    string[] list = null;
                     // GetFiles is not recursive, so only top-level files are deleted and the
                     // Strokes subfolder with the user's gestures survives.
-                    list = Directory.GetFiles("\\Program Files\\VELTADEX\\VELTADEX Stroke\\");
-                    foreach (string Path in list)
+                    string[] list = Directory.GetFiles("\\Program Files\\VELTADEX\\VELTADEX Stroke\\");
+                    foreach (string file in list)
                     {
                         // A file that cannot be deleted (in use) throws and ends the loop. The
                         // catch below then stops before the shortcuts and the marker are removed.
-                        File.Delete(Path);
+                        File.Delete(file);
                     }
                 }
                 catch (DirectoryNotFoundException)
@@ -227,15 +226,15 @@ namespace MobileInstaller
             // after all other files.
             File.Delete("\\Windows\\VELTADEX Stroke.info");
 
-            // This is the same choice that set repare. Reinstall with "No" reaches here with
-            // repare false and rebuilds everything, gestures included.
+            // This is the same choice that set keepStrokes. Reinstall with "No" reaches here with
+            // keepStrokes false and rebuilds everything, gestures included.
             if (RepareRadioBtn.Checked)
             {
-                byte[] arrby = MobileInstaller.Properties.Resources.VELTADEX_Stroke;
-                byte[] arrby2 = MobileInstaller.Properties.Resources.Dragon_engine__managed_;
-                byte[] arrby3 = MobileInstaller.Properties.Resources.Stroke_options;
-                byte[] arrby4 = MobileInstaller.Properties.Resources.config;
-                byte[] arrby5 = MobileInstaller.Properties.Resources.StrokesList;
+                byte[] strokeExe = MobileInstaller.Properties.Resources.VELTADEX_Stroke;
+                byte[] engineDll = MobileInstaller.Properties.Resources.Dragon_engine__managed_;
+                byte[] optionsExe = MobileInstaller.Properties.Resources.Stroke_options;
+                byte[] configDat = MobileInstaller.Properties.Resources.config;
+                byte[] strokesListDat = MobileInstaller.Properties.Resources.StrokesList;
                 byte[] _StrkExit = MobileInstaller.Properties.Resources.Exit1;
                 byte[] _StrkCollapse = MobileInstaller.Properties.Resources.Collapse;
                 Bitmap Background = MobileInstaller.Properties.Resources.background;
@@ -243,44 +242,44 @@ namespace MobileInstaller
                 Bitmap time_bar = MobileInstaller.Properties.Resources.Time_bar;
 
                 // The folder is created again because the recursive delete above removed it
-                // whenever repare is false.
+                // whenever keepStrokes is false.
                 Directory.CreateDirectory("\\Program Files\\VELTADEX\\VELTADEX Stroke\\");
 
                 // FileMode.Create truncates any existing file, so leftover bytes from an older
                 // build cannot remain.
                 FileStream fs = new FileStream(@"\Program Files\VELTADEX\VELTADEX Stroke\VELTADEX Stroke.exe", FileMode.Create, FileAccess.Write, FileShare.Write);
                 BinaryWriter aWriter = new BinaryWriter(fs);
-                aWriter.Write(arrby, 0, arrby.Length);
+                aWriter.Write(strokeExe, 0, strokeExe.Length);
                 aWriter.Close();
                 fs.Close();
 
                 fs = new FileStream(@"\Program Files\VELTADEX\VELTADEX Stroke\Dragon engine (managed).dll", FileMode.Create, FileAccess.Write, FileShare.Write);
                 aWriter = new BinaryWriter(fs);
-                aWriter.Write(arrby2, 0, arrby2.Length);
+                aWriter.Write(engineDll, 0, engineDll.Length);
                 aWriter.Close();
                 fs.Close();
 
                 fs = new FileStream(@"\Program Files\VELTADEX\VELTADEX Stroke\Stroke options.exe", FileMode.Create, FileAccess.Write, FileShare.Write);
                 aWriter = new BinaryWriter(fs);
-                aWriter.Write(arrby3, 0, arrby3.Length);
+                aWriter.Write(optionsExe, 0, optionsExe.Length);
                 aWriter.Close();
                 fs.Close();
 
                 fs = new FileStream("\\Program Files\\VELTADEX\\VELTADEX Stroke\\config.dat", FileMode.Create, FileAccess.Write, FileShare.Write);
                 aWriter = new BinaryWriter(fs);
-                aWriter.Write(arrby4, 0, arrby4.Length);
+                aWriter.Write(configDat, 0, configDat.Length);
                 aWriter.Close();
                 fs.Close();
 
                 // Gesture files are written only when the user declined to keep them. Otherwise
                 // the surviving Strokes folder is left untouched.
-                if (!repare)
+                if (!keepStrokes)
                 {
                     Directory.CreateDirectory("\\Program Files\\VELTADEX\\VELTADEX Stroke\\Strokes\\");
 
                     fs = new FileStream("\\Program Files\\VELTADEX\\VELTADEX Stroke\\Strokes\\StrokesList.dat", FileMode.Create, FileAccess.Write, FileShare.Write);
                     aWriter = new BinaryWriter(fs);
-                    aWriter.Write(arrby5, 0, arrby5.Length);
+                    aWriter.Write(strokesListDat, 0, strokesListDat.Length);
                     aWriter.Close();
                     fs.Close();
 
@@ -371,19 +370,19 @@ namespace MobileInstaller
                 // every write above succeeded without throwing.
                 fs = new FileStream("\\Windows\\VELTADEX Stroke.info", FileMode.Create, FileAccess.Write, FileShare.Write);
                 aWriter = new BinaryWriter(fs);
-                aWriter.Write((bool)true);
+                aWriter.Write(true);
                 aWriter.Close(); fs.Close();
 
                 Cursor.Current = Cursors.Default;
                 Cursor.Hide();
                 if (MessageBox.Show("Прежде чем использовать VELTADEX Stroke советуем настроить приложение. Перейти к настройке?", "Настройка", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                 {
-                    ProcessInfo prInfo2 = new ProcessInfo();
+                    ProcessInfo prInfo = new ProcessInfo();
                     // Stroke options.exe is launched without waiting. The installer then shows its
                     // message and exits.
-                    CreateProcess(@"\Program files\VELTADEX\VELTADEX Stroke\Stroke options.exe", "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], prInfo2);
-                    SystemCall.CloseHandle((IntPtr)prInfo2.Process);
-                    SystemCall.CloseHandle((IntPtr)prInfo2.Thread);
+                    CreateProcess(@"\Program files\VELTADEX\VELTADEX Stroke\Stroke options.exe", "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, new byte[128], prInfo);
+                    SystemCall.CloseHandle((IntPtr)prInfo.Process);
+                    SystemCall.CloseHandle((IntPtr)prInfo.Thread);
                 }
 
                 MessageBox.Show("VELTADEX Stroke успешно переустановлен! Советуем перезагрузить устройство перед продолжением работы.");
