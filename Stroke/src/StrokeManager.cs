@@ -301,20 +301,20 @@ namespace Stroke
                     if (upperLevelStroke.Count == 0)
                     {
                         if (creatingStroke is CallStroke)
-                            creatingStroke = new CallStroke(0, (uint)1);
+                            creatingStroke = new CallStroke(0, 1);
                         else if (creatingStroke is SMSStroke)
-                                creatingStroke = new SMSStroke(0, (uint)1);
+                                creatingStroke = new SMSStroke(0, 1);
                             else if (creatingStroke is LaunchStroke)
-                                    creatingStroke = new LaunchStroke(0, (uint)1);
+                                    creatingStroke = new LaunchStroke(0, 1);
                                 else if (creatingStroke is RootStroke)
-                                        creatingStroke = new RootStroke(0, (uint)1);
+                                        creatingStroke = new RootStroke(0, 1);
                     }
                     else
                     {
                         bool flag;
                         uint identification;
                         flag = true;
-                        identification = (uint)1;
+                        identification = 1;
 
                         // Finds the smallest free ID starting at 1. With keys {1,2,4} the loop
                         // tries 1, 2 and 3, exits with identification 4, and the decrement gives
@@ -332,13 +332,13 @@ namespace Stroke
                         identification--;
 
                         if (creatingStroke is CallStroke)
-                            creatingStroke = new CallStroke(0, (uint)identification);
+                            creatingStroke = new CallStroke(0, identification);
                         else if (creatingStroke is SMSStroke)
-                            creatingStroke = new SMSStroke(0, (uint)identification);
+                            creatingStroke = new SMSStroke(0, identification);
                         else if (creatingStroke is LaunchStroke)
-                            creatingStroke = new LaunchStroke(0, (uint)identification);
+                            creatingStroke = new LaunchStroke(0, identification);
                         else if (creatingStroke is RootStroke)
-                            creatingStroke = new RootStroke(0, (uint)identification);
+                            creatingStroke = new RootStroke(0, identification);
                     }
                 }
                 else
@@ -361,7 +361,7 @@ namespace Stroke
                         flag = true;
                         // The same smallest-free search as the top level, but it starts at
                         // parent*100+1 and checks only this parent's children.
-                        identification = (uint)(_parentStroke.StrokeID * 100 + 1);
+                        identification = _parentStroke.StrokeID * 100 + 1;
 
                         while (flag == true)
                         {
@@ -480,7 +480,7 @@ namespace Stroke
             //Удаляет штрих по ID
         {
             if (pID == 0)
-                upperLevelStroke.Remove((uint)sID);
+                upperLevelStroke.Remove(sID);
             else
                 foreach (StrokeStructure curStroke in upperLevelStroke.GetValueList())
                 {
@@ -488,7 +488,7 @@ namespace Stroke
                     {
                         RootStroke parentStroke;
                         parentStroke = (RootStroke)curStroke;
-                        parentStroke.childStrokes.Remove((uint)sID);
+                        parentStroke.childStrokes.Remove(sID);
                         break;
                     }
                 }

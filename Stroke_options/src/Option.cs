@@ -279,15 +279,15 @@ namespace Stroke_options
 
             if (type == StrokeType.Call)
             {
-                ((CallStroke)(stroke as CallStroke)).phoneNumber = numberORpath;
+                ((CallStroke)stroke).phoneNumber = numberORpath;
             }
             else if (type == StrokeType.SMS)
             {
-                ((SMSStroke)(stroke as SMSStroke)).phoneNumber = numberORpath;
+                ((SMSStroke)stroke).phoneNumber = numberORpath;
             }
             else if (type == StrokeType.Launch)
             {
-                ((LaunchStroke)(stroke as LaunchStroke)).applicationPath = numberORpath;
+                ((LaunchStroke)stroke).applicationPath = numberORpath;
             }
             //Сохранение новой команды
             strokeManager.SaveEtalons();
@@ -360,15 +360,15 @@ namespace Stroke_options
                     stroke.description = descript;
                     if (type == StrokeType.Call)
                     {
-                        ((CallStroke)(stroke as CallStroke)).phoneNumber = numORpath;
+                        ((CallStroke)stroke).phoneNumber = numORpath;
                     }
                     else if (type == StrokeType.SMS)
                     {
-                        ((SMSStroke)(stroke as SMSStroke)).phoneNumber = numORpath;
+                        ((SMSStroke)stroke).phoneNumber = numORpath;
                     }
                     else if (type == StrokeType.Launch)
                     {
-                        ((LaunchStroke)(stroke as LaunchStroke)).applicationPath = numORpath;
+                        ((LaunchStroke)stroke).applicationPath = numORpath;
                     }
                     //Сохранение новой команды
                     strokeManager.SaveEtalons();
@@ -473,17 +473,17 @@ namespace Stroke_options
                 if (stroke is CallStroke)
                 {
                     setting.type = StrokeType.Call;
-                    setting.numberORpath = ((CallStroke)(stroke as CallStroke)).phoneNumber;
+                    setting.numberORpath = ((CallStroke)stroke).phoneNumber;
                 }
                 else if (stroke is SMSStroke)
                 {
                     setting.type = StrokeType.SMS;
-                    setting.numberORpath = ((SMSStroke)(stroke as SMSStroke)).phoneNumber;
+                    setting.numberORpath = ((SMSStroke)stroke).phoneNumber;
                 }
                 else if (stroke is LaunchStroke)
                 {
                     setting.type = StrokeType.Launch;
-                    setting.numberORpath = ((LaunchStroke)(stroke as LaunchStroke)).applicationPath;
+                    setting.numberORpath = ((LaunchStroke)stroke).applicationPath;
                 }
                 else if (stroke is RootStroke)
                 {
