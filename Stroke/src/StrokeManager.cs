@@ -144,23 +144,17 @@ namespace Stroke
 
                 if (stroke is CallStroke)
                 {
-                    CallStroke callStroke;
-                    callStroke = (CallStroke)stroke;
-                    dragon.SaveEtalon(callStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(callStroke.ParentID) + "_" + Convert.ToString(callStroke.StrokeID) + ".strk");
+                    dragon.SaveEtalon(stroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(stroke.ParentID) + "_" + Convert.ToString(stroke.StrokeID) + ".strk");
                 }
                 else
                     if (stroke is SMSStroke)
                     {
-                        SMSStroke smsStroke;
-                        smsStroke = (SMSStroke)stroke;
-                        dragon.SaveEtalon(smsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(smsStroke.ParentID) + "_" + Convert.ToString(smsStroke.StrokeID) + ".strk");
+                        dragon.SaveEtalon(stroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(stroke.ParentID) + "_" + Convert.ToString(stroke.StrokeID) + ".strk");
                     }
                     else
                         if (stroke is LaunchStroke)
                         {
-                            LaunchStroke launchStroke;
-                            launchStroke = (LaunchStroke)stroke;
-                            dragon.SaveEtalon(launchStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launchStroke.ParentID) + "_" + Convert.ToString(launchStroke.StrokeID) + ".strk");
+                            dragon.SaveEtalon(stroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(stroke.ParentID) + "_" + Convert.ToString(stroke.StrokeID) + ".strk");
                         }
                         else
                             if (stroke is RootStroke)
@@ -177,23 +171,17 @@ namespace Stroke
                                         childStroke.description = Convert.ToString(childStroke.ParentID) + "_" + Convert.ToString(childStroke.StrokeID);
                                     if (childStroke is CallStroke)
                                     {
-                                        CallStroke callStroke;
-                                        callStroke = (CallStroke)childStroke;
-                                        dragon.SaveEtalon(callStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(callStroke.ParentID) + "_" + Convert.ToString(callStroke.StrokeID) + ".strk");
+                                        dragon.SaveEtalon(childStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childStroke.ParentID) + "_" + Convert.ToString(childStroke.StrokeID) + ".strk");
                                     }
                                     else
                                         if (childStroke is SMSStroke)
                                         {
-                                            SMSStroke smsStroke;
-                                            smsStroke = (SMSStroke)childStroke;
-                                            dragon.SaveEtalon(smsStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(smsStroke.ParentID) + "_" + Convert.ToString(smsStroke.StrokeID) + ".strk");
+                                            dragon.SaveEtalon(childStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childStroke.ParentID) + "_" + Convert.ToString(childStroke.StrokeID) + ".strk");
                                         }
                                         else
                                             if (childStroke is LaunchStroke)
                                             {
-                                                LaunchStroke launachStroke;
-                                                launachStroke = (LaunchStroke)childStroke;
-                                                dragon.SaveEtalon(launachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launachStroke.ParentID) + "_" + Convert.ToString(launachStroke.StrokeID) + ".strk");
+                                                dragon.SaveEtalon(childStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childStroke.ParentID) + "_" + Convert.ToString(childStroke.StrokeID) + ".strk");
                                             }
                                 }
                             }
@@ -507,27 +495,19 @@ namespace Stroke
             {
                 if (stroke is CallStroke)
                 {
-                    CallStroke callStroke;
-                    callStroke = (CallStroke)stroke;
-                    list[i] = callStroke.Clone();
+                    list[i] = ((CallStroke)stroke).Clone();
                 }
                 else if (stroke is SMSStroke)
                 { 
-                    SMSStroke smsStroke;
-                    smsStroke = (SMSStroke)stroke;
-                    list[i] = smsStroke.Clone();
+                    list[i] = ((SMSStroke)stroke).Clone();
                 }
                 else if (stroke is LaunchStroke)
                 { 
-                    LaunchStroke launachStroke;
-                    launachStroke = (LaunchStroke)stroke;
-                    list[i] = launachStroke.Clone();
+                    list[i] = ((LaunchStroke)stroke).Clone();
                 }
                 else if (stroke is RootStroke)
                 { 
-                    RootStroke rootStroke;
-                    rootStroke = (RootStroke)stroke;
-                    list[i] = rootStroke.Clone();
+                    list[i] = ((RootStroke)stroke).Clone();
                 }
                 i++;
             }
@@ -551,27 +531,19 @@ namespace Stroke
                 {
                     if (stroke is CallStroke)
                     {
-                        CallStroke callStroke;
-                        callStroke = (CallStroke)stroke;
-                        strokeList[i] = callStroke.Clone();
+                        strokeList[i] = ((CallStroke)stroke).Clone();
                     }
                     else if (stroke is SMSStroke)
                     {
-                        SMSStroke smsStroke;
-                        smsStroke = (SMSStroke)stroke;
-                        strokeList[i] = smsStroke.Clone();
+                        strokeList[i] = ((SMSStroke)stroke).Clone();
                     }
                     else if (stroke is LaunchStroke)
                     {
-                        LaunchStroke launachStroke;
-                        launachStroke = (LaunchStroke)stroke;
-                        strokeList[i] = launachStroke.Clone();
+                        strokeList[i] = ((LaunchStroke)stroke).Clone();
                     }
                     else if (stroke is RootStroke)
                     {
-                        RootStroke rootCurStroke;
-                        rootCurStroke = (RootStroke)stroke;
-                        strokeList[i] = rootCurStroke.Clone();
+                        strokeList[i] = ((RootStroke)stroke).Clone();
                     }
                     i++;
                 }
