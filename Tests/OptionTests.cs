@@ -26,7 +26,7 @@ namespace Tests
         {
             foreach (string file in Directory.GetFiles(Strokes, "*_*.strk"))
                 File.Delete(file);
-            StrokeManager.MakeEmpryStrokeListFile(Path.Combine(Strokes, "StrokesList.dat"));
+            StrokeManager.MakeEmptyStrokeListFile(Path.Combine(Strokes, "StrokesList.dat"));
             File.WriteAllBytes(Path.Combine(appPath, "config.dat"), new byte[] { 1, 0, 0, 0, 0, 0 });
             File.Delete(Path.Combine(appPath, "paramFile.dat")); // left by a VELTADEX Stroke test that failed
             File.Copy(Path.Combine(appPath, "../../Stroke/data/background.bmp"), Path.Combine(appPath, "background.bmp"), true);

@@ -24,7 +24,7 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "stroke-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            StrokeManager.MakeEmpryStrokeListFile(Path.Combine(dir, "StrokesList.dat"));
+            StrokeManager.MakeEmptyStrokeListFile(Path.Combine(dir, "StrokesList.dat"));
             File.WriteAllBytes(Path.Combine(dir, "config.dat"), new byte[] { 0, 0, 0, 0, 0, 0 });
         }
 
@@ -114,7 +114,7 @@ namespace Tests
             said = Device.Output(() => Ui.Answer(() => StrokeLogic.AnalysisCommand(IntPtr.Zero, call, cnfFile, manager, ref root), Ui.Reply(DialogResult.Yes)));
             StringAssert.Contains("Phone.Talk: 89001234567", said);
 
-            StrokeManager.MakeEmpryStrokeListFile(Path.Combine(dir, "StrokesList.dat"));
+            StrokeManager.MakeEmptyStrokeListFile(Path.Combine(dir, "StrokesList.dat"));
             CollectionAssert.AreEqual(new[] { "Вы не задали еще ни одного росчерка!" },
                 Ui.Answer(() => StrokeLogic.AnalysisCommand(IntPtr.Zero, call, cnfFile, new StrokeManager(Path.Combine(dir, "StrokesList.dat")), ref root), Ui.Reply(DialogResult.OK)));
         }

@@ -28,7 +28,7 @@ namespace Stroke
             Dragon dragon;
 
             // The list file must exist; FileMode.Open throws if it is missing.
-            // MakeEmpryStrokeListFile writes a valid empty list for first use.
+            // MakeEmptyStrokeListFile writes a valid empty list for first use.
             fileStrokesListStream = new FileStream(strokesListFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             binaryStrokesListReader = new BinaryReader(fileStrokesListStream);
             try
@@ -44,7 +44,7 @@ namespace Stroke
                     StrokeType childStrokeType;
                     CallStroke childCallStroke;
                     SMSStroke childsmsStroke;
-                    LaunchStroke childLaunachStroke;
+                    LaunchStroke childLaunchStroke;
                     RootStroke parentStroke;
                     int strokeCountChild;
 
@@ -68,9 +68,9 @@ namespace Stroke
                             upperLevelStroke.Add(childsmsStroke.StrokeID, childsmsStroke);
                             break;
                         case StrokeType.Launch:
-                            childLaunachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                            dragon.LoadEtalon(ref childLaunachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childLaunachStroke.ParentID) + "_" + Convert.ToString(childLaunachStroke.StrokeID) + ".strk");
-                            upperLevelStroke.Add(childLaunachStroke.StrokeID, childLaunachStroke);
+                            childLaunchStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                            dragon.LoadEtalon(ref childLaunchStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(childLaunchStroke.ParentID) + "_" + Convert.ToString(childLaunchStroke.StrokeID) + ".strk");
+                            upperLevelStroke.Add(childLaunchStroke.StrokeID, childLaunchStroke);
                             break;
                         case StrokeType.Root:
                             parentStroke = new RootStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
@@ -84,7 +84,7 @@ namespace Stroke
                                 StrokeType strokeType;
                                 CallStroke callStroke;
                                 SMSStroke smsStroke;
-                                LaunchStroke launachStroke;
+                                LaunchStroke launchStroke;
 
                                 strokeType = (StrokeType)binaryStrokesListReader.ReadInt32();
                                 switch (strokeType)
@@ -100,9 +100,9 @@ namespace Stroke
                                         parentStroke.childStrokes.Add(smsStroke.StrokeID, smsStroke);
                                         break;
                                     case StrokeType.Launch:
-                                        launachStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
-                                        dragon.LoadEtalon(ref launachStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launachStroke.ParentID) + "_" + Convert.ToString(launachStroke.StrokeID) + ".strk");
-                                        parentStroke.childStrokes.Add(launachStroke.StrokeID, launachStroke);
+                                        launchStroke = new LaunchStroke(binaryStrokesListReader.ReadUInt32(), binaryStrokesListReader.ReadUInt32());
+                                        dragon.LoadEtalon(ref launchStroke, Path.GetDirectoryName(strokesListFileName) + "\\" + Convert.ToString(launchStroke.ParentID) + "_" + Convert.ToString(launchStroke.StrokeID) + ".strk");
+                                        parentStroke.childStrokes.Add(launchStroke.StrokeID, launchStroke);
                                         break;
                                     default:
                                         break;
@@ -254,7 +254,7 @@ namespace Stroke
         /// <summary>
         /// Writes a list holding just a zero count, which the constructor reads as an empty tree.
         /// </summary>
-        public static void MakeEmpryStrokeListFile(string strokesListFilePath)
+        public static void MakeEmptyStrokeListFile(string strokesListFilePath)
             //Создает файл для хранения списка еталонов
         {
             FileStream fileStrokesListStream;
