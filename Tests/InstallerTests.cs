@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace Tests
 {
     /// <summary>
-    /// The installer (MobileInstaller): jobs 12-16, started as Program starts it; the phone's
+    /// The installer (MobileInstaller), started as Program starts it; the phone's
     /// folders (this machine's /Program Files and /Windows) are left as they were found
     /// </summary>
     [TestFixture]
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job12_16_StartPicksTheWindowByTheMarkerAndExitWritesNothing()
+        public void StartPicksTheWindowByTheMarkerAndExitWritesNothing()
         {
             Assert.AreEqual(typeof(Install), Start(Ui.Menu(typeof(Install), "menuItem1")));
             Assert.IsFalse(File.Exists(marker) || Directory.Exists(folder));
@@ -86,7 +86,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job13_InstallWritesEveryFileShortcutsAndMarkerAndStartsStrokeOptions()
+        public void InstallWritesEveryFileShortcutsAndMarkerAndStartsStrokeOptions()
         {
             Start(Ui.Menu(typeof(Install), "menuItem2"), Ui.Reply(DialogResult.Yes), Ui.Reply(DialogResult.OK));
             string[] files = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
@@ -116,7 +116,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job14_ReinstallKeepsTheGesturesOnYesAndNotOnNo()
+        public void ReinstallKeepsTheGesturesOnYesAndNotOnNo()
         {
             Installed();
             File.WriteAllText(Path.Combine(folder, "Strokes/0_1.strk"), "a user's gesture");
@@ -135,7 +135,7 @@ namespace Tests
         /// and say so, before the shortcuts and the marker are gone
         /// </summary>
         [Test]
-        public void Job14_15_AFileInUseStopsReinstallAndRemoval()
+        public void AFileInUseStopsReinstallAndRemoval()
         {
             Installed();
             string exe = "\"" + Path.Combine(folder, "VELTADEX Stroke.exe") + "\"";
@@ -158,7 +158,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job15_RemoveLeavesNoFileShortcutOrMarker()
+        public void RemoveLeavesNoFileShortcutOrMarker()
         {
             Installed();
             Assert.AreEqual(typeof(Uninstall), Start(Choose("DeleteRadioBtn"), Ui.Reply(DialogResult.OK)));

@@ -12,7 +12,7 @@ using Stroke_options;
 namespace Tests
 {
     /// <summary>
-    /// Stroke options (Stroke_options): jobs 5-11, through Option and its dialogs
+    /// Stroke options (Stroke_options), through Option and its dialogs
     /// </summary>
     [TestFixture]
     public class OptionTests
@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job5_StartRefusesWhileStrokeRunsElseShowsSavedSettingsAndTree()
+        public void StartRefusesWhileStrokeRunsElseShowsSavedSettingsAndTree()
         {
             string paramFile = Path.Combine(appPath, "paramFile.dat");
             File.Create(paramFile).Close();
@@ -164,7 +164,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job6_AddCommandRefusesEmptyFieldsAndUsedNames()
+        public void AddCommandRefusesEmptyFieldsAndUsedNames()
         {
             Option option = Start();
             Ui.Answer(() => Click(option, "AddRootBtn"), Draw(Device.Line(20, 20, 200, 200)), Fill(0, "Друзья", ""));
@@ -184,7 +184,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job7_AddSubCommandOnlyToASelectedGroup()
+        public void AddSubCommandOnlyToASelectedGroup()
         {
             Tree();
             Option option = Start();
@@ -200,7 +200,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job8_ViewShowsTheCommandsStrokeAndSettings()
+        public void ViewShowsTheCommandsStrokeAndSettings()
         {
             Tree();
             Option option = Start();
@@ -230,7 +230,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job9_DeleteAGroupDeletesItsChildrensFiles()
+        public void DeleteAGroupDeletesItsChildrensFiles()
         {
             Tree();
             Option option = Start();
@@ -243,7 +243,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job10_SettingsAreSavedWhenTheWindowCloses()
+        public void SettingsAreSavedWhenTheWindowCloses()
         {
             Option option = Start();
             Ui.Field<RadioButton>(option, "radioButton1").Checked = true;
@@ -263,7 +263,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job11_BackgroundOf240x320IsBlendedWithTimeBarAndExitIcon()
+        public void BackgroundOf240x320IsBlendedWithTimeBarAndExitIcon()
         {
             string broken = Path.Combine(dir, "broken.bmp"), small = Path.Combine(dir, "small.png"), picture = Path.Combine(dir, "picture.png");
             File.WriteAllText(broken, "not a picture");

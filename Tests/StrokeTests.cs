@@ -11,7 +11,7 @@ using Stroke;
 namespace Tests
 {
     /// <summary>
-    /// VELTADEX Stroke (Stroke): jobs 1-4 and the rules they rest on
+    /// VELTADEX Stroke (Stroke), and the rules its gestures rest on
     /// </summary>
     [TestFixture]
     public class StrokeTests
@@ -79,7 +79,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job1_StartShowsBackgroundAndHoldsParamFileWhileRunning()
+        public void StartShowsBackgroundAndHoldsParamFileWhileRunning()
         {
             MainForm form = new MainForm();
             form.Show();
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job2_CallGestureDialsItsNumber()
+        public void CallGestureDialsItsNumber()
         {
             StrokeManager manager = Tree("");
             RootStroke root = null;
@@ -101,7 +101,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job2_ConfirmationAsksFirstAndNoSkipsAndNoGesturesIsSaid()
+        public void ConfirmationAsksFirstAndNoSkipsAndNoGesturesIsSaid()
         {
             File.WriteAllBytes(Path.Combine(dir, "config.dat"), new byte[] { 1, 0, 0, 0, 0, 0 });
             ConfigFile cnfFile = new ConfigFile(Path.Combine(dir, "config.dat"));
@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job2_ProgramGestureStartsProgram()
+        public void ProgramGestureStartsProgram()
         {
             string started = Path.Combine(dir, "started");
             string program = Path.Combine(dir, "Program.sh");
@@ -135,7 +135,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job2_GroupGestureThenChildGestureRunsTheChild()
+        public void GroupGestureThenChildGestureRunsTheChild()
         {
             StrokeManager manager = Tree("");
             ConfigFile cnfFile = new ConfigFile(Path.Combine(dir, "config.dat"));
@@ -149,7 +149,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job3_StrokeFromExitIconCollapsesOrCloses()
+        public void StrokeFromExitIconCollapsesOrCloses()
         {
             MainForm form = new MainForm();
             form.Show();
@@ -162,7 +162,7 @@ namespace Tests
         }
 
         [Test]
-        public void Job4_ChosenHardwareButtonShowsTheWindow()
+        public void ChosenHardwareButtonShowsTheWindow()
         {
             string config = Path.Combine(appPath, "config.dat");
             byte[] saved = File.ReadAllBytes(config);

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the phone's Coredll.dll (Windows CE), built with gcc into libCoredll.so,
  * which Mono loads for [DllImport("Coredll.dll")]. It is not the phone's library: it holds
- * only what the programs' jobs call, done the plain way on this machine.
+ * only what the programs call, done the plain way on this machine.
  *   CreateProcess  starts the named program (phone path: backslashes, any letter case;
  *                  a .exe runs under mono) and does not wait; nonzero when started,
  *                  0 when there is no such file.
