@@ -141,9 +141,8 @@ namespace MobileInstaller
                 // English "StartUp" folder is used. A failure there is not caught.
                 fs = new FileStream(@"\Windows\Автозагрузка\VELTADEX Stroke.lnk", FileMode.Create, FileAccess.Write, FileShare.Write);
                 StreamWriter sw = new StreamWriter(fs);
-                string lnk = "13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"";
 
-                sw.WriteLine(lnk);
+                sw.WriteLine("13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"");
                 sw.Close(); fs.Close();
             }
             catch (Exception)
@@ -159,9 +158,8 @@ namespace MobileInstaller
             {
                 fs = new FileStream(@"\Windows\Главное меню\Программы\VELTADEX Stroke.lnk", FileMode.Create, FileAccess.Write, FileShare.Write);
                 StreamWriter sw = new StreamWriter(fs);
-                string lnk = "13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"";
 
-                sw.WriteLine(lnk);
+                sw.WriteLine("13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"");
                 sw.Close(); fs.Close();
             }
             catch (Exception)
@@ -180,9 +178,8 @@ namespace MobileInstaller
                 fs = new FileStream(@"\Windows\Главное меню\Настройка\Stroke options.lnk", FileMode.Create, FileAccess.Write, FileShare.Write);
 
                 StreamWriter sw = new StreamWriter(fs);
-                string lnk = "14#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\Stroke options.exe\"";
 
-                sw.WriteLine(lnk);
+                sw.WriteLine("14#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\Stroke options.exe\"");
                 sw.Close(); fs.Close();
             }
             catch (Exception)

@@ -313,9 +313,8 @@ namespace MobileInstaller
                     // path. Startup and menu shortcuts both point at the main exe.
                     fs = new FileStream(@"\Windows\Автозагрузка\VELTADEX Stroke.lnk", FileMode.Create, FileAccess.Write, FileShare.Write);
                     StreamWriter sw = new StreamWriter(fs);
-                    string lnk = "13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"";
 
-                    sw.WriteLine(lnk);
+                    sw.WriteLine("13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"");
                     sw.Close(); fs.Close();
                 }
                 catch (Exception)
@@ -331,9 +330,8 @@ namespace MobileInstaller
                 {
                     fs = new FileStream(@"\Windows\Главное меню\Программы\VELTADEX Stroke.lnk", FileMode.Create, FileAccess.Write, FileShare.Write);
                     StreamWriter sw = new StreamWriter(fs);
-                    string lnk = "13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"";
 
-                    sw.WriteLine(lnk);
+                    sw.WriteLine("13#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\VELTADEX Stroke.exe\"");
                     sw.Close(); fs.Close();
                 }
                 catch (Exception)
@@ -352,9 +350,7 @@ namespace MobileInstaller
                     StreamWriter sw = new StreamWriter(fs);
                     // The settings-menu shortcut targets Stroke options.exe, and its number prefix
                     // differs from the others.
-                    string lnk = "14#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\Stroke options.exe\"";
-
-                    sw.WriteLine(lnk);
+                    sw.WriteLine("14#\"\\Program Files\\VELTADEX\\VELTADEX Stroke\\Stroke options.exe\"");
                     sw.Close(); fs.Close();
                 }
                 catch (Exception)

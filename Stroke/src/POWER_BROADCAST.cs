@@ -145,8 +145,7 @@ namespace Stroke
         // Закрытие очереди сообщений 
         private bool Close()
         {
-            bool result = CloseMsgQueue(_hQueue);
-            return result;
+            return CloseMsgQueue(_hQueue);
         }
 
         // Свойство хранящее дескриптор очереди сообщений
