@@ -190,8 +190,7 @@ namespace Stroke_options
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The combo index plus offset gives the command type, so the list order must match the
-            // enum order. With offset 1, index 1 maps to (StrokeType)2, and the case labels name
-            // the enum members, not the item texts.
+            // enum order. With offset 1, index 1 maps to StrokeType.Call.
             switch ((Dragon_engine.StrokeType)(comboBox1.SelectedIndex+offset))
             {
                 case Dragon_engine.StrokeType.Root: //Переход на ступеньку ниже
